@@ -1,0 +1,106 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class ConnectionStartPolicyTests
+{
+    [Fact]
+    public void WithoutTicketShowsNoticeOnceAndReturnsStartsResult()
+    {
+        int shown = 0;
+        string notice = null;
+        int result = ConnectionStartPolicy.Run(LaunchTicket.Consume(new string[0]), text => { shown++; notice = text; }, () => 7);
+        Assert.Equal(7, result);
+        Assert.Equal(1, shown);
+        Assert.Equal(ConnectionStartPolicy.Notice, notice);
+    }
+
+    [Fact]
+    public void WithTicketShowsNothing()
+    {
+        using (FakeLauncher launcher = new FakeLauncher())
+        {
+            string[] args = launcher.WriteTicket(launcher.Process.Id);
+            int shown = 0;
+            Assert.Equal(3, ConnectionStartPolicy.Run(LaunchTicket.Consume(args), text => shown++, () => 3));
+            Assert.Equal(0, shown);
+            Assert.False(File.Exists(launcher.TicketPath(args)));
+        }
+    }
+}
+
+public class LaunchTicketTests
+{
+    const string Id = "0123456789abcdef0123456789abcdef";
+    static readonly string Secret = new string('A', 64);
+
+    [Fact]
+    public void MalformedArgumentsAreRefused()
+    {
+        string pid = Process.GetCurrentProcess().Id.ToString();
+        Assert.False(LaunchTicket.Consume(new[] { "--updater-ticket", Id, Secret }));
+        Assert.False(LaunchTicket.Consume(new[] { "--ticket", Id, Secret, pid }));
+        Assert.False(LaunchTicket.Consume(new[] { "--updater-ticket", "0123456789abcdeg0123456789abcdef", Secret, pid }));
+        Assert.False(LaunchTicket.Consume(new[] { "--updater-ticket", Id + "0", Secret, pid }));
+        Assert.False(LaunchTicket.Consume(new[] { "--updater-ticket", Id, Secret + "A", pid }));
+        Assert.False(LaunchTicket.Consume(new[] { "--updater-ticket", Id, Secret, "0" }));
+    }
+
+    [Fact]
+    public void MissingTicketIsRefused()
+    {
+        using (FakeLauncher launcher = new FakeLauncher())
+            Assert.False(LaunchTicket.Consume(new[] { "--updater-ticket", Id, Secret, launcher.Process.Id.ToString() }));
+    }
+
+    [Fact]
+    public void TicketOfAnotherProcessIsRefusedAndStays()
+    {
+        using (FakeLauncher launcher = new FakeLauncher())
+        {
+            string[] args = launcher.WriteTicket(Process.GetCurrentProcess().Id);
+            Assert.False(LaunchTicket.Consume(args));
+            Assert.True(File.Exists(launcher.TicketPath(args)));
+        }
+    }
+}
+
+// A native process started from "Ascension.exe" in the helper's folder, standing for the updater that writes tickets.
+sealed class FakeLauncher : IDisposable
+{
+    static readonly string Root = AppDomain.CurrentDomain.BaseDirectory;
+    static readonly string Tickets = Path.Combine(Root, ".ascension", "launch-tickets");
+    readonly string exe = Path.Combine(Root, "Ascension.exe");
+    internal readonly Process Process;
+
+    internal FakeLauncher()
+    {
+        File.Copy("/bin/sleep", exe, true);
+        Directory.CreateDirectory(Tickets);
+        Process = Process.Start(new ProcessStartInfo(exe, "60") { UseShellExecute = false });
+    }
+
+    internal string TicketPath(string[] args)
+    {
+        return Path.Combine(Tickets, args[1] + ".ticket");
+    }
+
+    internal string[] WriteTicket(int owner)
+    {
+        string[] args = { "--updater-ticket", Guid.NewGuid().ToString("N"), Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N"), owner.ToString() };
+        File.WriteAllText(TicketPath(args), args[2] + "\n" + owner + "\n" + DateTime.UtcNow.Ticks);
+        return args;
+    }
+
+    public void Dispose()
+    {
+        Process.Kill();
+        Process.WaitForExit();
+        Process.Dispose();
+        Directory.Delete(Path.Combine(Root, ".ascension"), true);
+        File.Delete(exe);
+    }
+}
