@@ -1,5 +1,5 @@
 using System;
-using System.Reflection;
+using Ascension;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
@@ -101,16 +101,9 @@ namespace MyFirstLibrary
             return false;
         }
 
-        /// <summary>
-        /// The screen scale (80 to 100 percent) is held by the game's ScreenSize, in namespace
-        /// Ascension, which this library cannot reference; it is reached by name in the running game.
-        /// </summary>
         void changeScreenScale(int change)
         {
-            Type screenSize = Assembly.GetEntryAssembly().GetType("Ascension.ScreenSize");
-            int scale = MathHelper.Clamp((byte)screenSize.GetProperty("getScreenScale").GetValue(null) + change, 80, 100);
-            screenSize.GetMethod("setBaseScreenSize", new Type[] { typeof(int), typeof(int), typeof(byte) })
-                .Invoke(null, new object[] { viewportBounds.Width, viewportBounds.Height, (byte)scale });
+            ScreenSize.setBaseScreenSize(viewportBounds.Width, viewportBounds.Height, (byte)MathHelper.Clamp(ScreenSize.getScreenScale + change, 80, 100));
         }
     }
 }

@@ -241,7 +241,7 @@ namespace Ascension
                 {
                     if ( count == position )
                     {
-                        Game1.gamePlay.customArenaType = arenas[i].pacman ? Gameplay.CustomArenaType.onekoty : Gameplay.CustomArenaType.kosky;
+                        Game1.gamePlay.customArenaType = arenas[i].pacman ? Gameplay.CustomArenaType.looped : Gameplay.CustomArenaType.skyIsland;
                         return arenas[i];
                     }
                     count++;
@@ -249,7 +249,7 @@ namespace Ascension
             }
             // When position is not below the active count, this falls back to slot 0, whether or
             // not slot 0 is active.
-            Game1.gamePlay.customArenaType = arenas[0].pacman ? Gameplay.CustomArenaType.onekoty : Gameplay.CustomArenaType.kosky;
+            Game1.gamePlay.customArenaType = arenas[0].pacman ? Gameplay.CustomArenaType.looped : Gameplay.CustomArenaType.skyIsland;
             return arenas[0];
         }
         #endregion

@@ -64,6 +64,7 @@ namespace Ascension
         /// between opposite sides.
         /// </summary>
         private static int deadlyGraceSpace = 40;
+        public const int blockDimension = ID.blockWidthHeight;
 
         public string description = "";
 

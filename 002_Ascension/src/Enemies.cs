@@ -215,9 +215,6 @@ namespace Ascension
         bool isOnCeiling;
         int previousTop;
 
-        static float arrowReleaseTimer;
-        static float boulderReleaseTimer;
-
 
         public static void loadContent(ContentManager Content)
         {

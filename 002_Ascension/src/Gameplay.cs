@@ -65,6 +65,7 @@ namespace Ascension
         public CustomArenaType customArenaType = CustomArenaType.looped;
 
         //game variables
+        public const int BLOCKWIDTH = ID.blockWidthHeight;
         private const float baseAscensionSpeed = 1f;
         /// <summary>
         /// Per-frame upward camera drift in the tower modes. The camera goal is placed this many
