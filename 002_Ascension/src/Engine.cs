@@ -137,6 +137,7 @@ namespace Ascension {
             this._transitionBox.FillColor = Color.Black;         
             // authorize a update to all the game pieces
             this.initalization();
+            this.ascension();
         }
         /// <summary>
         /// reseter method to reset the game on game over.
@@ -279,7 +280,6 @@ namespace Ascension {
             this._effectsClock = new Clock();
             this._earthquakeMode = false;
             this._leftSide = true;
-            this.ascension();
         }
         /// <summary>
         /// game loop which is where the game is updated and checks for game over
@@ -373,7 +373,7 @@ namespace Ascension {
         /// Check collisons
         /// </summary>
         private void loop() {
-            // Past floor index 4 the game-over screen runs inside the loop, and initalization()
+            // Past floor index 4 the game-over screen runs inside the loop, and gameOver()
             // then starts a fresh title menu from there.
             if (this._manager.currentLevel > 4) {
                 this.gameOver();
@@ -997,6 +997,7 @@ namespace Ascension {
             // initalization() adds the window event handlers again, so each game over makes every
             // handler run one extra time per event.
             this.initalization();
+            this.ascension();
         }
         /// <summary>
         /// return the state of boss mode, true for engaged, false for disabled

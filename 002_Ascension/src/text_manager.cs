@@ -23,9 +23,9 @@ namespace Ascension
         public Text_Manager()
         {
             // Font glyphs come from textures/font.png; row 2 of the grid uses the heart icons from
-            // textures\items.png instead.
+            // textures/items.png instead.
             _tex = new Texture("textures/font.png");
-            _health = new Texture("textures\\items.png");
+            _health = new Texture("textures/items.png");
             _mapper = new Dictionary<char, IntRect>();
             _buffer = new RectangleShape[15, 26];
             buildDictionary();

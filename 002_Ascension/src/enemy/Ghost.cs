@@ -2,7 +2,6 @@ using SFML.Graphics;
 using SFML.System;
 using Ascension.textures;
 using Ascension.collect;
-using Ascension.tiles;
 
 namespace Ascension.enemy
 {

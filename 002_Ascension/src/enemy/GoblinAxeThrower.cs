@@ -1,10 +1,8 @@
-using Ascension.projectiles;
 using SFML.Graphics;
 using SFML.Window;
 using SFML.System;
 using Ascension.textures;
 using System.Collections.Generic;
-using Ascension.tiles;
 using System;
 
 namespace Ascension.enemy

@@ -1,5 +1,4 @@
 using Ascension.collect;
-using Ascension.tiles;
 using SFML.Graphics;
 using SFML.System;
 using SFML.Window;

@@ -1,4 +1,3 @@
-using Ascension.tiles;
 using SFML.Graphics;
 using SFML.System;
 using System;

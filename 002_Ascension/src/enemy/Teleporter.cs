@@ -5,9 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ascension.textures;
-using Ascension.projectiles;
 using Ascension.collect;
-using Ascension.tiles;
 
 namespace Ascension.enemy
 {

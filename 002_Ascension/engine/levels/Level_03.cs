@@ -1,0 +1,33 @@
+using SFML.System;
+using Ascension.collect;
+using Ascension.enemy;
+using Ascension.interact;
+using Ascension.textures;
+
+namespace Ascension.levels
+{
+    /// <summary>
+    /// Floor 3: pits and a trap switch that drop the player back to floor 2, a save point before
+    /// the snake's floor, a heart container, a spawner, a slime, a caster, a stalker, a
+    /// ghost and a turret.
+    /// </summary>
+    class Level_03 : Level_Base
+    {
+        public Level_03(Engine engine) : base(engine)
+        {
+            down(3, 3);
+            up(28, 3);
+            fill(14, 4, 2, 2, 0);
+            _collect.Add(new TrapSwitch(engine, at(10, 10)));
+            _collect.Add(new SavePoint(engine, at(26, 3)));
+            _collect.Add(new HeartContainer(engine, new Vector2f(6 * 16, 16 * 16)));
+            _horde.Add(new Spawner(engine, at(20, 6), 0));
+            _horde.Add(new GreenSlime(at(8, 15), engine));
+            _horde.Add(new Teleporter(at(22, 12), engine));
+            _horde.Add(new Stalker(engine, at(28, 18)));
+            _horde.Add(new Ghost(engine, at(26, 16)));
+            _horde.Add(new Turret(engine, at(29, 19)));
+            build();
+        }
+    }
+}
