@@ -81,6 +81,12 @@ sealed class FakeLauncher : IDisposable
         File.Copy("/bin/sleep", exe, true);
         Directory.CreateDirectory(Tickets);
         Process = Process.Start(new ProcessStartInfo(exe, "60") { UseShellExecute = false });
+        // Until the started process has replaced itself with the copy, it still runs as the test's runtime.
+        for (int wait = 0; wait < 100 && Process.MainModule.FileName != exe; wait++)
+        {
+            System.Threading.Thread.Sleep(20);
+            Process.Refresh();
+        }
     }
 
     internal string TicketPath(string[] args)
