@@ -14,10 +14,11 @@ namespace GameTests
     public class StartedGame
     {
         public readonly bool reachedTitle;
+        public readonly Game1 game;
 
         public StartedGame()
         {
-            Game1 game = new Game1();
+            game = new Game1();
             game.Components.Add(new StopAtTitle(game));
             game.Run();
             reachedTitle = Game1.gameState == Game1.GameState.title;

@@ -1,7 +1,8 @@
 // Stands in for XNA 4.0's Microsoft.Xna.Framework.GamerServices. The console's guide, sign-in and
 // marketplace are not rebuilt: nobody is signed in, the game is in trial mode (only
 // Guide.SimulateTrialMode changes that), a message box is written to the console and answers null
-// (dismissed), and keyboard input answers the default text.
+// (dismissed; only Guide.SimulateMessageBoxButton changes that), and keyboard input answers the
+// default text.
 using System;
 using System.Collections.Generic;
 
@@ -28,10 +29,12 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public static bool IsTrialMode { get { return SimulateTrialMode; } }
 
+        public static int? SimulateMessageBoxButton { get; set; }
+
         public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
         {
             Console.WriteLine(title + ": " + text);
-            return CompletedResult.Complete(null, callback, state);
+            return CompletedResult.Complete(SimulateMessageBoxButton, callback, state);
         }
 
         public static int? EndShowMessageBox(IAsyncResult result)
