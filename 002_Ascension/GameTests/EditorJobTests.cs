@@ -19,9 +19,7 @@ namespace GameTests
     [Collection("game")]
     public class EditorJobTests : IDisposable
     {
-        static readonly MethodInfo seam = typeof(ControllingPlayers).GetMethod("update", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly MethodInfo gameUpdate = typeof(Game1).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
-        static readonly GameTime gameTime = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
         static readonly string saveFolder = Path.Combine(Path.GetTempPath(), "EditorJobTests" + Environment.ProcessId);
         static readonly string saveFile = Path.Combine(saveFolder, "ASCENSION SAVE", "editorData.sav");
         readonly Game1 game;
@@ -59,18 +57,10 @@ namespace GameTests
         {
             if (Game1.waitingResult)
             {
-                gameUpdate.Invoke(game, new object[] { gameTime });
+                gameUpdate.Invoke(game, new object[] { Frame.gameTime });
                 return;
             }
-            GamePadState one = new GamePadState(Vector2.Zero, Vector2.Zero, down.Contains(Buttons.LeftTrigger) ? 1 : 0, down.Contains(Buttons.RightTrigger) ? 1 : 0, down);
-            GamePadState[] pads = { one, new GamePadState(), new GamePadState(), new GamePadState() };
-            seam.Invoke(Game1.controllingPlayers, new object[] { new KeyboardState(), pads });
-            switch (Game1.gameState)
-            {
-                case Game1.GameState.title: Game1.titleScreen.update(Game1.storage, gameTime); break;
-                case Game1.GameState.gameSetUp: Game1.gameSetUp.update(gameTime); break;
-                case Game1.GameState.levelEditor: Game1.levelEditor.update(gameTime); break;
-            }
+            Frame.padOne(down);
         }
 
         void press(params Buttons[] buttons)

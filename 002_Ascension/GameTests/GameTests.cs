@@ -1,8 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Ascension;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using MyFirstLibrary;
 using Xunit;
 
 namespace GameTests
@@ -35,6 +39,44 @@ namespace GameTests
                 if (Game1.gameState == Game1.GameState.title || watch.Elapsed > TimeSpan.FromMinutes(2))
                     Game.Exit();
             }
+        }
+    }
+
+    /// <summary>
+    /// One frame of Game1.Update's state switch, with the pads' states fed in through
+    /// ControllingPlayers' seam in place of the real pads and keyboard.
+    /// </summary>
+    static class Frame
+    {
+        public static readonly GameTime gameTime = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
+        static readonly MethodInfo seam = typeof(ControllingPlayers).GetMethod("update", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        public static void run(GamePadState[] pads)
+        {
+            seam.Invoke(Game1.controllingPlayers, new object[] { new KeyboardState(), pads });
+            switch (Game1.gameState)
+            {
+                case Game1.GameState.title: Game1.titleScreen.update(Game1.storage, gameTime); break;
+                case Game1.GameState.gameSetUp: Game1.gameSetUp.update(gameTime); break;
+                case Game1.GameState.levelEditor: Game1.levelEditor.update(gameTime); break;
+                case Game1.GameState.playingMainGame: Game1.gamePlay.update(gameTime); break;
+            }
+        }
+
+        /// <summary>
+        /// A pad with the given buttons down, its triggers fully pressed when they are among them.
+        /// </summary>
+        public static GamePadState pad(Buttons[] down)
+        {
+            return new GamePadState(Vector2.Zero, Vector2.Zero, down.Contains(Buttons.LeftTrigger) ? 1 : 0, down.Contains(Buttons.RightTrigger) ? 1 : 0, down);
+        }
+
+        /// <summary>
+        /// One frame with pad One's buttons down and the other pads idle.
+        /// </summary>
+        public static void padOne(params Buttons[] down)
+        {
+            run(new[] { pad(down), new GamePadState(), new GamePadState(), new GamePadState() });
         }
     }
 

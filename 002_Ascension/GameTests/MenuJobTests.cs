@@ -22,7 +22,6 @@ namespace GameTests
     public class MenuJobTests : IDisposable
     {
         const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-        static readonly GameTime gameTime = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
         static readonly string folder = Path.Combine(Path.GetTempPath(), "MenuJobTests");
         readonly string storageBefore = Environment.GetEnvironmentVariable("XNA_STORAGE_DIR");
         readonly Game1 game;
@@ -55,18 +54,6 @@ namespace GameTests
         static int setUpState { get { return (int)get(Game1.gameSetUp, "state"); } }
         static PauseMenu pauseMenu { get { return (PauseMenu)get(Game1.gamePlay, "pauseMenu"); } }
 
-        static void frame(params Buttons[] down)
-        {
-            GamePadState[] pads = { new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, down), new GamePadState(), new GamePadState(), new GamePadState() };
-            typeof(ControllingPlayers).GetMethod("update", hidden).Invoke(Game1.controllingPlayers, new object[] { new KeyboardState(), pads });
-            switch (Game1.gameState)
-            {
-                case Game1.GameState.title: Game1.titleScreen.update(Game1.storage, gameTime); break;
-                case Game1.GameState.gameSetUp: Game1.gameSetUp.update(gameTime); break;
-                case Game1.GameState.playingMainGame: Game1.gamePlay.update(gameTime); break;
-            }
-        }
-
         /// <summary>
         /// Each button pressed and released, then frames enough for any panel to slide in.
         /// </summary>
@@ -74,8 +61,8 @@ namespace GameTests
         {
             foreach (Buttons button in buttons.DefaultIfEmpty())
             {
-                frame(button);
-                for (int i = 0; i < 150; i++) frame();
+                Frame.padOne(button);
+                for (int i = 0; i < 150; i++) Frame.padOne();
             }
         }
 
@@ -85,7 +72,7 @@ namespace GameTests
             {
                 Assert.True(i < 5000);
                 Thread.Sleep(1);
-                frame();
+                Frame.padOne();
             }
         }
 
@@ -126,10 +113,10 @@ namespace GameTests
             foreach (GameComponent component in game.Components.OfType<GameComponent>()) component.Enabled = false;
             FieldInfo exiting = typeof(Game).GetField("_shouldExit", hidden);
             MethodInfo update = typeof(Game1).GetMethod("Update", hidden);
-            update.Invoke(game, new object[] { gameTime });
+            update.Invoke(game, new object[] { Frame.gameTime });
             Assert.False((bool)exiting.GetValue(game));
             Game1.accessingStorage = false;
-            update.Invoke(game, new object[] { gameTime });
+            update.Invoke(game, new object[] { Frame.gameTime });
             Assert.True((bool)exiting.GetValue(game));
             exiting.SetValue(game, false);
         }

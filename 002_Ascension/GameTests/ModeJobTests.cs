@@ -21,8 +21,6 @@ namespace GameTests
     public class ModeJobTests : IDisposable
     {
         const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-        static readonly MethodInfo seam = typeof(ControllingPlayers).GetMethod("update", hidden, new[] { typeof(KeyboardState), typeof(GamePadState[]) });
-        static readonly GameTime gameTime = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
         static SpriteBatch batch;
         static int frames;
         static readonly string folder = Path.Combine(Path.GetTempPath(), "ModeJobTests" + Environment.ProcessId);
@@ -53,14 +51,8 @@ namespace GameTests
         {
             GamePadState[] pads = new GamePadState[4];
             for (int i = 0; i < 4; i++)
-                pads[i] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, down.Where(d => d.pad == i).Select(d => d.button).ToArray());
-            seam.Invoke(Game1.controllingPlayers, new object[] { new KeyboardState(), pads });
-            switch (Game1.gameState)
-            {
-                case Game1.GameState.title: Game1.titleScreen.update(Game1.storage, gameTime); break;
-                case Game1.GameState.gameSetUp: Game1.gameSetUp.update(gameTime); break;
-                case Game1.GameState.playingMainGame: Game1.gamePlay.update(gameTime); break;
-            }
+                pads[i] = Frame.pad(down.Where(d => d.pad == i).Select(d => d.button).ToArray());
+            Frame.run(pads);
             if (++frames % 30 != 0) return;
             batch = batch ?? new SpriteBatch(Game1.graphics.GraphicsDevice);
             switch (Game1.gameState)
