@@ -8,8 +8,8 @@ namespace MyFirstLibrary
     /// <summary>
     /// Polls the four pads once a frame and keeps last frame's states, so a press is seen once.
     /// Game code asks by slot (its player index); returnControllingPlayer maps each slot to the
-    /// physical pad that drives it. While pad One is not connected its state is made from the
-    /// keyboard, so the game can be played without a pad.
+    /// physical pad that drives it. While pad One or pad Two is not connected its state is made
+    /// from its own block of keys, so the game can be played without pads.
     /// </summary>
     public class ControllingPlayers
     {
@@ -37,7 +37,11 @@ namespace MyFirstLibrary
             states.CopyTo(pads, 0);
             if (!pads[0].IsConnected)
             {
-                pads[0] = keyboardPad(keyboard);
+                pads[0] = keyboardPad(keyboard, padOneKeys);
+            }
+            if (!pads[1].IsConnected)
+            {
+                pads[1] = keyboardPad(keyboard, padTwoKeys);
             }
             for (int i = 0; i < current.Length; i++)
             {
@@ -45,26 +49,31 @@ namespace MyFirstLibrary
             }
         }
 
+        // Each pad's keys in the order: left stick / D-pad up, down, left, right; A, B, X, Y, Start;
+        // left, right trigger; right stick up, down, left, right.
+        static readonly Keys[] padOneKeys = { Keys.Up, Keys.Down, Keys.Left, Keys.Right, Keys.Z, Keys.X, Keys.C, Keys.V, Keys.Enter,
+            Keys.Q, Keys.E, Keys.W, Keys.S, Keys.A, Keys.D };
+        static readonly Keys[] padTwoKeys = { Keys.I, Keys.K, Keys.J, Keys.L, Keys.N, Keys.M, Keys.OemComma, Keys.OemPeriod, Keys.P,
+            Keys.U, Keys.O, Keys.T, Keys.G, Keys.F, Keys.H };
+
         /// <summary>
-        /// The keyboard's stand-in for a pad: arrows = DPad and left stick, Z = A, X = B, C = X,
-        /// V = Y, Enter = Start, Escape = Back, Q / E = left / right trigger, W A S D = right stick.
+        /// The keyboard's stand-in for a pad, from that pad's block of keys.
         /// </summary>
-        internal static GamePadState keyboardPad(KeyboardState k)
+        internal static GamePadState keyboardPad(KeyboardState k, Keys[] keys)
         {
-            Vector2 left = keyVector(k, Keys.Up, Keys.Down, Keys.Left, Keys.Right);
-            Vector2 right = keyVector(k, Keys.W, Keys.S, Keys.A, Keys.D);
-            Keys[] keys = { Keys.Z, Keys.X, Keys.C, Keys.V, Keys.Enter, Keys.Escape, Keys.Q, Keys.E, Keys.Up, Keys.Down, Keys.Left, Keys.Right };
-            Buttons[] buttons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Start, Buttons.Back, Buttons.LeftTrigger, Buttons.RightTrigger,
-                Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
+            Vector2 left = keyVector(k, keys[0], keys[1], keys[2], keys[3]);
+            Vector2 right = keyVector(k, keys[11], keys[12], keys[13], keys[14]);
+            Buttons[] buttons = { Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight, Buttons.A, Buttons.B, Buttons.X,
+                Buttons.Y, Buttons.Start, Buttons.LeftTrigger, Buttons.RightTrigger };
             List<Buttons> down = new List<Buttons>();
-            for (int i = 0; i < keys.Length; i++)
+            for (int i = 0; i < buttons.Length; i++)
             {
                 if (k.IsKeyDown(keys[i]))
                 {
                     down.Add(buttons[i]);
                 }
             }
-            return new GamePadState(left, right, k.IsKeyDown(Keys.Q) ? 1 : 0, k.IsKeyDown(Keys.E) ? 1 : 0, down.ToArray());
+            return new GamePadState(left, right, k.IsKeyDown(keys[9]) ? 1 : 0, k.IsKeyDown(keys[10]) ? 1 : 0, down.ToArray());
         }
 
         static Vector2 keyVector(KeyboardState k, Keys up, Keys down, Keys left, Keys right)
