@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -8,12 +9,26 @@ using Xunit;
 public class ConnectionStartPolicyTests
 {
     [Fact]
-    public void WithoutTicketShowsNoticeOnceAndReturnsStartsResult()
+    public void WithoutTicketShowsNoticeOnceAndRunsTheEmbeddedRelay()
     {
         int shown = 0;
         string notice = null;
-        int result = ConnectionStartPolicy.Run(LaunchTicket.Consume(new string[0]), text => { shown++; notice = text; }, () => 7);
-        Assert.Equal(7, result);
+        Func<int> startRelay = (Func<int>)Delegate.CreateDelegate(typeof(Func<int>),
+            typeof(ConnectionEntry).GetMethod("StartRelay", BindingFlags.NonPublic | BindingFlags.Static));
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        int result;
+        try
+        {
+            result = ConnectionStartPolicy.Run(LaunchTicket.Consume(new string[0]), text => { shown++; notice = text; }, startRelay);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal(0, result);
+        Assert.StartsWith("Relay started", output.ToString());
         Assert.Equal(1, shown);
         Assert.Equal(ConnectionStartPolicy.Notice, notice);
     }

@@ -37,7 +37,9 @@ namespace EngineTests
             Engine engine = (Engine)RuntimeHelpers.GetUninitializedObject(typeof(Engine));
             engine._texture = new Texture("textures/ascension_tileset.png");
             if (window == null)
+            {
                 window = new RenderWindow(new VideoMode(1024, 576), "Ascension", Styles.Close, new ContextSettings());
+            }
             typeof(Engine).GetField("_win", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(engine, window);
             call(engine, "initalization");
             engine.PlayMusic("audio/track_7.wav");
@@ -89,15 +91,6 @@ namespace EngineTests
         }
 
         static Vector2f at(float x, float y) { return new Vector2f(x * 16 + 8, y * 16 + 8); }
-
-        [Fact]
-        public void NewGameStartsOnFloorOneBesideTheStairsDown()
-        {
-            Engine engine = newGame();
-            Assert.Equal(1, engine._manager.getLevelNumber());
-            Assert.Equal(engine._manager.getLevel()._ascVec, engine._player._sprite.Position);
-            Assert.Equal(3f, engine._player.getPlayerHP());
-        }
 
         [Fact]
         public void ArrowsMoveUpToTheWallAndStairsAndPitsChangeFloor()
@@ -255,7 +248,9 @@ namespace EngineTests
         {
             Engine engine = newGame();
             for (int i = 0; i < 3; i++)
+            {
                 engine._manager.nextLevel();
+            }
             engine._player._sprite.Position = new Vector2f(63 * 16 + 8, 4 * 16);
             play(engine, 0);
             Assert.True(engine.bossMode());

@@ -30,7 +30,10 @@ namespace GameTests
             Assert.True(started.reachedTitle);
             game = started.game;
             Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", saveFolder);
-            if (File.Exists(saveFile)) File.Delete(saveFile);
+            if (File.Exists(saveFile))
+            {
+                File.Delete(saveFile);
+            }
         }
 
         public void Dispose()
@@ -38,7 +41,10 @@ namespace GameTests
             Guide.SimulateTrialMode = true;
             Guide.SimulateMessageBoxButton = null;
             Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", storageBefore);
-            if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+            if (Directory.Exists(saveFolder))
+            {
+                Directory.Delete(saveFolder, true);
+            }
         }
 
         static T member<T>(object o, string name)
@@ -81,7 +87,10 @@ namespace GameTests
                 Assert.True(watch.Elapsed.TotalSeconds < 30);
                 frame();
             }
-            for (int i = 0; i < 400; i++) frame();
+            for (int i = 0; i < 400; i++)
+            {
+                frame();
+            }
         }
 
         /// <summary>
@@ -103,7 +112,10 @@ namespace GameTests
             waitFor(() => true);
             press(Buttons.DPadDown, Buttons.DPadDown, Buttons.A);
             waitFor(() => Game1.gameState == Game1.GameState.levelEditor);
-            for (int i = 0; i < slot; i++) press(Buttons.DPadDown);
+            for (int i = 0; i < slot; i++)
+            {
+                press(Buttons.DPadDown);
+            }
             press(Buttons.A);
             waitFor(() => editorState == 1);
             return arenas(Game1.levelEditor)[slot];

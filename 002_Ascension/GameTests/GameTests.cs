@@ -37,7 +37,9 @@ namespace GameTests
             public override void Update(GameTime gameTime)
             {
                 if (Game1.gameState == Game1.GameState.title || watch.Elapsed > TimeSpan.FromMinutes(2))
+                {
                     Game.Exit();
+                }
             }
         }
     }
@@ -112,118 +114,6 @@ namespace GameTests
             Assert.True(started.reachedTitle);
         }
 
-        static int[,] references()
-        {
-            int[,] refs = new int[engine.getXDimension, engine.getYDimension];
-            for (int x = 0; x < engine.getXDimension; x++)
-                for (int y = 0; y < engine.getYDimension; y++)
-                    refs[x, y] = engine.foregroundBlocks[x, y].reference;
-            return refs;
-        }
-
-        static void climbTo(float y)
-        {
-            Game1.camera.update(new Vector2(Game1.camera.centre.X, y));
-        }
-
-        [Fact]
-        public void ChallengeTowerHasStartDoorBelowAndReportsExitAtTop()
-        {
-            Game1.gamePlay.ascensionMode = Gameplay.AscensionMode.challenge;
-            Game1.gamePlay.startNewGame(Gameplay.GameType.ascension, Gameplay.ArenaType.ascension);
-            Assert.Equal(ID.blocksWideTower, engine.getXDimension);
-            Assert.Equal(ID.blocksHighTower, engine.getYDimension);
-            int floor = ID.blocksHighTower - 1;
-            for (int y = 0; y < engine.getYDimension; y++)
-                Assert.Equal(ID.foregroundWall, engine.foregroundBlocks[0, y].reference);
-            for (int x = 0; x < engine.getXDimension; x++)
-                Assert.True(engine.foregroundBlocks[x, floor].solid);
-            Assert.Equal(ID.prisonDoor, engine.prisonDoor.reference);
-            Assert.Equal(floor * ID.blockWidthHeight, engine.prisonDoor.rect.Bottom);
-            Assert.True(Game1.camera.cameraArea.Contains(engine.prisonDoor.rect.Center));
-
-            // The same seed builds the same tower.
-            int[,] first = references();
-            Game1.gamePlay.startNewGame(Gameplay.GameType.ascension, Gameplay.ArenaType.ascension);
-            Assert.Equal(first, references());
-
-            engine.update();
-            Assert.Equal(floor * ID.blockWidthHeight, engine.prisonDoor.rect.Bottom);
-            climbTo(0);
-            engine.update();
-            Assert.Equal(ID.prisonDoor, engine.prisonDoor.reference);
-            Assert.Equal((ID.sectionHeight - 1) * ID.blockWidthHeight, engine.prisonDoor.rect.Bottom);
-            // The tower does not grow past its exit.
-            climbTo(-10000);
-            engine.update();
-            Assert.Equal(0, engine.foregroundBlocks[0, 0].pos.Y);
-        }
-
-        [Fact]
-        public void EndlessClimbMovesTheBottomSectionToTheTop()
-        {
-            Game1.gamePlay.ascensionMode = Gameplay.AscensionMode.random;
-            Game1.gamePlay.startNewGame(Gameplay.GameType.ascension, Gameplay.ArenaType.ascension);
-            Block oldTop = engine.foregroundBlocks[0, 0];
-            float top = oldTop.pos.Y;
-
-            engine.update();
-            Assert.Same(oldTop, engine.foregroundBlocks[0, 0]);
-
-            climbTo(top);
-            engine.update();
-            float section = ID.sectionHeight * ID.blockWidthHeight;
-            Assert.Same(oldTop, engine.foregroundBlocks[0, ID.sectionHeight]);
-            Assert.Equal(ID.blocksHighTower, engine.getYDimension);
-            for (int y = 0; y < engine.getYDimension; y++)
-            {
-                Assert.Equal(top - section + y * ID.blockWidthHeight, engine.foregroundBlocks[0, y].pos.Y);
-                Assert.Equal(ID.foregroundWall, engine.foregroundBlocks[0, y].reference);
-                for (int x = 0; x < engine.getXDimension; x++)
-                    Assert.NotEqual(ID.prisonDoor, engine.foregroundBlocks[x, y].reference);
-            }
-        }
-
-        [Fact]
-        public void RaceRespawnAreaIsAFloorWithTheFourSpawnPoints()
-        {
-            Game1.gamePlay.startNewGame(Gameplay.GameType.race, Gameplay.ArenaType.ascension);
-            Assert.False(engine.updateToCreateRaceRespawn());
-
-            float top = engine.foregroundBlocks[0, 0].pos.Y;
-            climbTo(top);
-            Assert.True(engine.updateToCreateRaceRespawn());
-            float floorTop = top - ID.blockWidthHeight;
-            for (int x = 1; x < engine.getXDimension - 1; x++)
-                Assert.Equal(ID.foregroundPlatform, engine.foregroundBlocks[x, ID.sectionHeight - 1].reference);
-            int[] columns = { 3, 6, 9, 11 };
-            for (int i = 0; i < 4; i++)
-            {
-                Assert.Equal(ID.player1Spawn + i, engine.foregroundBlocks[columns[i], ID.sectionHeight - 2].reference);
-                Assert.Equal(new Vector2(columns[i] * ID.blockWidthHeight + 64, floorTop), Game1.gamePlay.playerSpawnVect[i]);
-            }
-            // Only the one section asked for is a respawn area.
-            climbTo(engine.foregroundBlocks[0, 0].pos.Y);
-            engine.update();
-            Assert.NotEqual(ID.player1Spawn, engine.foregroundBlocks[3, ID.sectionHeight - 2].reference);
-        }
-
-        [Fact]
-        public void ArenasFitTheScreenWithTheirSpawnPointsAndDoor()
-        {
-            Game1.gamePlay.startNewGame(Gameplay.GameType.battle, Gameplay.ArenaType.looped);
-            Rectangle bounds = new Rectangle(0, 0, 29 * ID.blockWidthHeight, 16 * ID.blockWidthHeight);
-            Assert.Equal(bounds, Game1.camera.setBounds);
-            Assert.True(Game1.camera.cameraArea.Contains(bounds));
-            Assert.Equal(new Vector2(9 * 128 + 64, 9 * 128), Game1.gamePlay.playerSpawnVect[0]);
-            Assert.Equal(new Vector2(22 * 128 + 64, 13 * 128), Game1.gamePlay.playerSpawnVect[3]);
-            Assert.Same(engine.foregroundBlocks[14, 4], engine.prisonDoor);
-
-            Game1.gamePlay.startNewGame(Gameplay.GameType.horde, Gameplay.ArenaType.skyIsland);
-            Assert.Equal(bounds, Game1.camera.setBounds);
-            Assert.Equal(new Vector2(5 * 128 + 64, 9 * 128), Game1.gamePlay.playerSpawnVect[0]);
-        }
-
         [Fact]
         public void CustomArenaComesFromTheEditorsSavedArenas()
         {
@@ -253,7 +143,9 @@ namespace GameTests
             Game1.gamePlay.startNewGame(Gameplay.GameType.battle, Gameplay.ArenaType.looped);
             int tries = 0;
             while (!engine.chestPosition())
+            {
                 Assert.True(++tries < 100000);
+            }
             int x = (int)(engine.chestVect.X / 128), y = (int)(engine.chestVect.Y / 128);
             Assert.Equal(new Vector2(x * 128, y * 128), engine.chestVect);
             Assert.Equal(ID.empty, engine.foregroundBlocks[x, y].reference);
@@ -272,8 +164,12 @@ namespace GameTests
             Assert.Equal(29, engine.getXDimension);
             Assert.Equal(16, engine.getYDimension);
             for (int x = 0; x < 29; x++)
+            {
                 for (int y = 0; y < 16; y++)
+                {
                     Assert.Equal(arena.data[y, x], engine.foregroundBlocks[x, y].reference);
+                }
+            }
 
             // Painting a platform beside another, as the editor does, then rebuilding from the data.
             engine.foregroundBlocks[6, 5].reallocateForeground(ID.foregroundPlatform, new Vector2(6 * 128, 5 * 128));

@@ -33,7 +33,10 @@ namespace GameTests
         {
             Assert.True(started.reachedTitle);
             game = started.game;
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
             Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", folder);
         }
 
@@ -62,7 +65,10 @@ namespace GameTests
             foreach (Buttons button in buttons.DefaultIfEmpty())
             {
                 Frame.padOne(button);
-                for (int i = 0; i < 150; i++) Frame.padOne();
+                for (int i = 0; i < 150; i++)
+                {
+                    Frame.padOne();
+                }
             }
         }
 
@@ -110,7 +116,10 @@ namespace GameTests
             press(Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadDown, Buttons.A);
             Assert.Equal(Game1.GameState.exit, Game1.gameState);
             // The fixture's component that stops the run at the title would ask to exit too.
-            foreach (GameComponent component in game.Components.OfType<GameComponent>()) component.Enabled = false;
+            foreach (GameComponent component in game.Components.OfType<GameComponent>())
+            {
+                component.Enabled = false;
+            }
             FieldInfo exiting = typeof(Game).GetField("_shouldExit", hidden);
             MethodInfo update = typeof(Game1).GetMethod("Update", hidden);
             update.Invoke(game, new object[] { Frame.gameTime });

@@ -34,9 +34,15 @@ namespace GameTests
 
         public void Dispose()
         {
-            while (Game1.accessingStorage) Thread.Sleep(1);
+            while (Game1.accessingStorage)
+            {
+                Thread.Sleep(1);
+            }
             Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", storageBefore);
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         static T get<T>(object o, string name) { return (T)o.GetType().GetField(name, hidden).GetValue(o); }
@@ -51,9 +57,14 @@ namespace GameTests
         {
             GamePadState[] pads = new GamePadState[4];
             for (int i = 0; i < 4; i++)
+            {
                 pads[i] = Frame.pad(down.Where(d => d.pad == i).Select(d => d.button).ToArray());
+            }
             Frame.run(pads);
-            if (++frames % 30 != 0) return;
+            if (++frames % 30 != 0)
+            {
+                return;
+            }
             batch = batch ?? new SpriteBatch(Game1.graphics.GraphicsDevice);
             switch (Game1.gameState)
             {
@@ -86,7 +97,10 @@ namespace GameTests
 
         static void wait(int frames)
         {
-            for (int i = 0; i < frames; i++) frame();
+            for (int i = 0; i < frames; i++)
+            {
+                frame();
+            }
         }
 
         static void waitFor(Func<bool> done)
@@ -115,10 +129,14 @@ namespace GameTests
             waitFor(() => Game1.gameState == Game1.GameState.gameSetUp);
             wait(120);
             foreach (int pad in pads)
+            {
                 press(pad, Buttons.Start);
+            }
             wait(120);
             foreach (int pad in pads)
+            {
                 press(pad, Buttons.A);
+            }
             wait(300);
         }
 
@@ -187,7 +205,10 @@ namespace GameTests
         {
             join(0);
             choose(0, Buttons.A);
-            if (mode == Gameplay.AscensionMode.random) press(0, Buttons.DPadDown);
+            if (mode == Gameplay.AscensionMode.random)
+            {
+                press(0, Buttons.DPadDown);
+            }
             choose(0, Buttons.A);
             Assert.Equal(mode, Game1.gamePlay.ascensionMode);
             press(0, Buttons.X);
@@ -239,7 +260,10 @@ namespace GameTests
                 waitFor(() => gamePlayState == 1);
                 wait(200);
                 choose(0, Buttons.A);
-                for (int i = 0; i < down; i++) press(0, Buttons.DPadDown);
+                for (int i = 0; i < down; i++)
+                {
+                    press(0, Buttons.DPadDown);
+                }
                 choose(0, Buttons.A);
                 switch (down)
                 {
@@ -294,7 +318,10 @@ namespace GameTests
                 if (!Game1.players[1].isDead && !get<bool>(Game1.players[1], "invulnerable"))
                 {
                     Game1.players[1].damage(0);
-                    if (Game1.players[1].isDead) kills++;
+                    if (Game1.players[1].isDead)
+                    {
+                        kills++;
+                    }
                 }
                 frame();
                 Assert.True(kills <= Game1.battleMatchPoints);
@@ -321,7 +348,9 @@ namespace GameTests
                 frame();
                 string announcement = get<string>(Game1.gamePlay, "announcementString");
                 if (Game1.gamePlay.announcementActive && (announced.Count == 0 || announced[announced.Count - 1] != announcement))
+                {
                     announced.Add(announcement);
+                }
                 // Player one cuts down every creature as it comes out of the door.
                 foreach (Enemies enemy in Game1.enemyEngine.enemies.Where(e => e.active && e.isTarget && e.health > 0))
                 {

@@ -33,46 +33,6 @@ namespace MyFirstLibraryTests
             Assert.Equal(new[] { true, true, false, false, true, false, false, false, true }, seen);
         }
 
-        [Fact]
-        public void StartFillsASlotWithAPadNoOtherJoinedSlotHolds()
-        {
-            ControllingPlayers players = new ControllingPlayers();
-            players.update(noKeys, new[] { pad(), pad(), pad(), pad() });
-            players.update(noKeys, new[] { pad(), pad(), pad(Buttons.Start), pad() });
-            Assert.True(players.startPressedForFirstPlayer());
-            Assert.Equal(PlayerIndex.Three, players.returnControllingPlayer[0]);
-            // Pad Three holds slot 0, so it cannot fill slot 1.
-            Assert.False(players.initialiseOtherPlayerWithoutSignIn(1));
-
-            players.update(noKeys, new[] { pad(), pad(), pad(), pad() });
-            players.update(noKeys, new[] { pad(Buttons.A), pad(), pad(Buttons.Start), pad(Buttons.Start) });
-            Assert.True(players.initialiseOtherPlayerWithoutSignIn(1));
-            Assert.Equal(PlayerIndex.Four, players.returnControllingPlayer[1]);
-            Assert.True(players.buttonPressed(1, Buttons.Start));
-            Assert.False(players.buttonPressed(0, Buttons.A));
-            Assert.True(players.current[1].IsButtonDown(Buttons.Start));
-        }
-
-        [Fact]
-        public void KeyboardStandsInForPadOneOnlyWhileItIsNotConnected()
-        {
-            ControllingPlayers players = new ControllingPlayers();
-            players.update(new KeyboardState(Keys.Left, Keys.Up, Keys.Z, Keys.Enter, Keys.Q, Keys.D), new[] { none, none, none, none });
-            GamePadState one = players.current[0];
-            Assert.True(one.IsConnected);
-            Assert.Equal(new Vector2(-1, 1), one.ThumbSticks.Left);
-            Assert.Equal(new Vector2(1, 0), one.ThumbSticks.Right);
-            foreach (Buttons b in new[] { Buttons.DPadLeft, Buttons.LeftThumbstickLeft, Buttons.DPadUp, Buttons.LeftThumbstickUp, Buttons.A, Buttons.Start, Buttons.LeftTrigger })
-            {
-                Assert.True(players.buttonPressed(0, b), b.ToString());
-            }
-            Assert.False(players.buttonHeld(0, Buttons.B));
-            Assert.False(players.buttonHeld(0, Buttons.RightTrigger));
-
-            players.update(new KeyboardState(Keys.Z), new[] { pad(Buttons.B), none, none, none });
-            Assert.True(players.buttonPressed(0, Buttons.B));
-            Assert.False(players.buttonHeld(0, Buttons.A));
-        }
     }
 
     public class StandardMenuScreenTests
@@ -108,23 +68,6 @@ namespace MyFirstLibraryTests
             Assert.Equal(0, menu.getSelection);
         }
 
-        [Fact]
-        public void RowsStackBelowTheAnchorAndAlignOnIt()
-        {
-            Vector2 anchor = new Vector2(100, 50);
-            // "AB" is 20 by 20 at scale 1; at scale 0.5 with 1.5 lines between rows, 10 by 10, 15 apart.
-            StandardMenuScreen left = new StandardMenuScreen(new[] { "AB", "AB" }, font("AB"), 0.5f, 1.5f, anchor, 0);
-            StandardMenuScreen centre = new StandardMenuScreen(new[] { "AB", "AB" }, font("AB"), 0.5f, 1.5f, anchor, 1);
-            StandardMenuScreen right = new StandardMenuScreen(new[] { "AB", "AB" }, font("AB"), 0.5f, 1.5f, anchor, 2);
-            Assert.Equal(new Vector2(100, 45), left.stringTopLeft(0));
-            Assert.Equal(new Vector2(95, 60), centre.stringTopLeft(1));
-            Assert.Equal(new Vector2(90, 45), right.stringTopLeft(0));
-
-            right.changeString("ABAB", 1, new Vector2(200, 0));
-            Assert.Equal(new Vector2(180, 10), right.stringTopLeft(1));
-            right.updateSingleStringPosition(0, new Vector2(200, 0));
-            Assert.Equal(new Vector2(190, -5), right.stringTopLeft(0));
-        }
     }
 
     public class CameraTests

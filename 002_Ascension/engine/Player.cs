@@ -56,7 +56,7 @@ namespace Ascension
         private bool _switchHeld;
 
         private Clock _frameClock, _damageClock;
-        private bool frame;
+        private bool _frame;
         private Vector2f _lastPos;
 
         public Player(Engine engine)
@@ -122,7 +122,9 @@ namespace Ascension
         public void checkcollison(List<Monster> horde)
         {
             if (_damageClock.ElapsedTime.AsMilliseconds() < 1000)
+            {
                 return;
+            }
             _sprite.Color = Color.White;
             for (int i = 0; i < horde.Count; i++)
             {
@@ -155,11 +157,11 @@ namespace Ascension
             // Walking frames by facing (0 down, 1 up, 2 left, 3 right), two per direction.
             if (_sprite.Position != _lastPos && _frameClock.ElapsedTime.AsMilliseconds() >= 200)
             {
-                frame = !frame;
+                _frame = !_frame;
                 _frameClock.Restart();
             }
             _lastPos = _sprite.Position;
-            _sprite.TextureRect = new IntRect(32 * _engine._direction + (frame ? 16 : 0), 64, 16, 16);
+            _sprite.TextureRect = new IntRect(32 * _engine._direction + (_frame ? 16 : 0), 64, 16, 16);
         }
     }
 }

@@ -88,8 +88,12 @@ namespace Ascension
             ArenaEditorData arena = new ArenaEditorData();
             arena.pacman = pacman;
             for (int y = 0; y < rows.Length; y++)
+            {
                 for (int x = 0; x < rows[y].Length; x++)
+                {
                     arena.data[y, x] = mapCodes[mapKeys.IndexOf(rows[y][x])];
+                }
+            }
             return arena;
         }
 
@@ -162,7 +166,9 @@ namespace Ascension
                 case startSection:
                     // A floor, the door in the middle of it, and two steps up each side.
                     for (int i = 1; i < width - 1; i++)
+                    {
                         map[i, height - 1] = ID.foregroundWall;
+                    }
                     map[width / 2, height - 2] = ID.prisonDoor;
                     map[1, 3] = map[2, 3] = map[width - 3, 3] = map[width - 2, 3] = ID.foregroundPlatform;
                     map[3, 1] = map[4, 1] = map[width - 5, 1] = map[width - 4, 1] = ID.foregroundPlatform;
@@ -170,13 +176,17 @@ namespace Ascension
                 case exitSection:
                     // The exit stands on a ledge that is reached round its ends.
                     for (int i = 3; i < width - 3; i++)
+                    {
                         map[i, height - 1] = ID.foregroundPlatform;
+                    }
                     map[width / 2, height - 2] = ID.prisonDoor;
                     break;
                 case respawnSection:
                     // A whole floor with the spawn points in the columns of the tower start.
                     for (int i = 1; i < width - 1; i++)
+                    {
                         map[i, height - 1] = ID.foregroundPlatform;
+                    }
                     map[(int)(width * .25), height - 2] = ID.player1Spawn;
                     map[(int)(width * .4), height - 2] = ID.player2Spawn;
                     map[(int)(width * .6), height - 2] = ID.player3Spawn;
@@ -191,7 +201,9 @@ namespace Ascension
                         {
                             int run = 2 + random.Next(0, 3);
                             for (int k = i; k < i + run && k < width - 1; k++)
+                            {
                                 map[k, j] = ID.foregroundPlatform;
+                            }
                             i += run + 2 + random.Next(0, 2);
                         }
                     }
@@ -200,7 +212,9 @@ namespace Ascension
                         // Spikes on a platform and a trap in the right wall, firing left.
                         int x = 1 + random.Next(0, width - 2), row = 1 + 2 * random.Next(0, height / 2);
                         if (map[x, row] == ID.foregroundPlatform)
+                        {
                             map[x, row - 1] = ID.spikeUp;
+                        }
                         map[width - 1, 2 * random.Next(0, height / 2)] = random.Next(0, 2) == 0 ? ID.arrowWallLeft : ID.boulderWallLeft;
                     }
                     if (obstacles && random.Next(0, 2) == 0)
@@ -225,8 +239,14 @@ namespace Ascension
                     foregroundBlocks[i, top + j].reallocateForeground(map[i, j], pos);
                     if (map[i, j] == ID.prisonDoor)
                     {
-                        if (kind == exitSection) exitDoor = foregroundBlocks[i, top + j];
-                        else prisonDoor = foregroundBlocks[i, top + j];
+                        if (kind == exitSection)
+                        {
+                            exitDoor = foregroundBlocks[i, top + j];
+                        }
+                        else
+                        {
+                            prisonDoor = foregroundBlocks[i, top + j];
+                        }
                     }
                 }
             }
@@ -271,8 +291,12 @@ namespace Ascension
                 raceRespawn = false;
                 // The new rows and the row under them, whose top neighbours changed.
                 for (int y = 0; y <= s; y++)
+                {
                     for (int x = 0; x < width; x++)
+                    {
                         setTextures(x, y);
+                    }
+                }
             }
         }
 
@@ -340,7 +364,9 @@ namespace Ascension
                     backgroundBlocks[x, y].reallocateBackground(forPlay && arena.pacman ? ID.backgroundBrick : ID.empty, pos);
                     foregroundBlocks[x, y].reallocateForeground(arena.data[y, x], pos);
                     if (arena.data[y, x] == ID.prisonDoor)
+                    {
                         prisonDoor = foregroundBlocks[x, y];
+                    }
                 }
             }
             updateAllTextures();
@@ -392,8 +418,12 @@ namespace Ascension
         private void updateAllTextures()
         {
             for (int x = 0; x < getXDimension; x++)
+            {
                 for (int y = 0; y < getYDimension; y++)
+                {
                     setTextures(x, y);
+                }
+            }
         }
 
         /// <summary>
@@ -402,8 +432,12 @@ namespace Ascension
         public void updateTextures(int x, int y)
         {
             for (int i = Math.Max(x - 1, 0); i <= Math.Min(x + 1, getXDimension - 1); i++)
+            {
                 for (int j = Math.Max(y - 1, 0); j <= Math.Min(y + 1, getYDimension - 1); j++)
+                {
                     setTextures(i, j);
+                }
+            }
         }
         #endregion
 
@@ -413,19 +447,31 @@ namespace Ascension
         public void drawBackground(SpriteBatch sb)
         {
             foreach (Block block in backgroundBlocks)
+            {
                 block.draw(sb);
+            }
         }
 
         public void drawForegroundRear(SpriteBatch sb)
         {
             foreach (Block block in foregroundBlocks)
-                if (!block.solid) block.draw(sb);
+            {
+                if (!block.solid)
+                {
+                    block.draw(sb);
+                }
+            }
         }
 
         public void drawForegroundFront(SpriteBatch sb)
         {
             foreach (Block block in foregroundBlocks)
-                if (block.solid) block.draw(sb);
+            {
+                if (block.solid)
+                {
+                    block.draw(sb);
+                }
+            }
         }
 
         /// <summary>
@@ -434,7 +480,12 @@ namespace Ascension
         public void drawForegroundRearEditor(SpriteBatch sb)
         {
             foreach (Block block in foregroundBlocks)
-                if (!block.solid) block.drawEditor(sb);
+            {
+                if (!block.solid)
+                {
+                    block.drawEditor(sb);
+                }
+            }
         }
         #endregion
     }

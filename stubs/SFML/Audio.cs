@@ -22,7 +22,9 @@ namespace SFML.Audio
         public SoundBuffer(string filename) : base(sfSoundBuffer_createFromFile(filename))
         {
             if (CPointer == IntPtr.Zero)
+            {
                 throw new IOException("Failed to load sound buffer from file " + filename);
+            }
         }
 
         protected override void Destroy() => sfSoundBuffer_destroy(CPointer);
@@ -79,7 +81,9 @@ namespace SFML.Audio
         public Music(string filename) : base(sfMusic_createFromFile(filename))
         {
             if (CPointer == IntPtr.Zero)
+            {
                 throw new IOException("Failed to open music from file " + filename);
+            }
         }
 
         public bool Loop

@@ -20,7 +20,9 @@ namespace SFML
         ~ObjectBase()
         {
             if (CPointer != IntPtr.Zero)
+            {
                 _dropped.Enqueue(Destroy);
+            }
         }
 
         protected abstract void Destroy();
@@ -28,7 +30,9 @@ namespace SFML
         internal static void DestroyDropped()
         {
             while (_dropped.TryDequeue(out Action destroy))
+            {
                 destroy();
+            }
         }
     }
 }

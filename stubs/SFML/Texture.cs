@@ -14,7 +14,9 @@ namespace SFML.Graphics
         public Texture(string filename) : base(sfTexture_createFromFile(filename, IntPtr.Zero))
         {
             if (CPointer == IntPtr.Zero)
+            {
                 throw new IOException("Failed to load texture from file " + filename);
+            }
         }
 
         protected override void Destroy() => sfTexture_destroy(CPointer);

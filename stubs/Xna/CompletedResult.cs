@@ -25,7 +25,9 @@ namespace Microsoft.Xna.Framework
         {
             CompletedResult result = new CompletedResult(value, state);
             if (callback != null)
+            {
                 callback(result);
+            }
             return result;
         }
 

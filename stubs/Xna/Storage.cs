@@ -20,8 +20,10 @@ namespace Microsoft.Xna.Framework.Storage
         {
             string root = Environment.GetEnvironmentVariable("XNA_STORAGE_DIR");
             if (string.IsNullOrEmpty(root))
+            {
                 root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
                     (Assembly.GetEntryAssembly() ?? typeof(StorageDevice).Assembly).GetName().Name);
+            }
             return CompletedResult.Complete(new StorageDevice(root), callback, state);
         }
 

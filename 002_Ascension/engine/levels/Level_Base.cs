@@ -47,8 +47,12 @@ namespace Ascension.levels
         protected void fill(int x, int y, int width, int height, byte tile)
         {
             for (int j = y; j < y + height; j++)
+            {
                 for (int i = x; i < x + width; i++)
+                {
                     _mainFloorData[j * 90 + i] = tile;
+                }
+            }
         }
 
         /// <summary>
