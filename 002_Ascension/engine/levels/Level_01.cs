@@ -20,7 +20,9 @@ namespace Ascension.levels
             _collect.Add(new Sign(engine, at(9, 2), "ARROWS MOVE - X SWORD - C USES ITEM - V SWITCHES ITEM - Z READS AND OPENS - P PAUSE - M MUTE"));
             _collect.Add(new Torch(engine, at(2, 2)));
             _collect.Add(new Torch(engine, at(29, 2)));
-            _collect.Add(new FiveChest(engine, new Vector2f(10 * 16, 5 * 16)));
+            // Z reaches the chest from y 80..144 and the sign from y 8..72, so one Z never
+            // opens both.
+            _collect.Add(new FiveChest(engine, new Vector2f(10 * 16, 7 * 16)));
             _collect.Add(new Coin(engine, at(12, 8)));
             _collect.Add(new Coin(engine, at(13, 8)));
             _collect.Add(new Coin(engine, at(14, 8)));

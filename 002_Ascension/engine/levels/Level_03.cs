@@ -21,8 +21,10 @@ namespace Ascension.levels
             _collect.Add(new TrapSwitch(engine, at(10, 10)));
             _collect.Add(new SavePoint(engine, at(26, 3)));
             _collect.Add(new HeartContainer(engine, new Vector2f(6 * 16, 16 * 16)));
-            _horde.Add(new Spawner(engine, at(20, 6), 0));
-            _horde.Add(new GreenSlime(at(8, 15), engine));
+            // The spawner is more than 160 px below row 3, so the walk from the stairs down to
+            // the save point never wakes it; the slime starts away from the heart container.
+            _horde.Add(new Spawner(engine, at(20, 15), 0));
+            _horde.Add(new GreenSlime(at(14, 11), engine));
             _horde.Add(new Teleporter(at(22, 12), engine));
             _horde.Add(new Stalker(engine, at(28, 18)));
             _horde.Add(new Ghost(engine, at(26, 16)));
