@@ -228,10 +228,11 @@ namespace GameTests
             Player player = Game1.players[0];
             float start = player.getBoundRect.Bottom;
             int climbs = 0;
-            // From the top platform in the tower to the next, five sections up.
+            // From the top platform in the tower with no spikes on or beside it to the next, five sections up.
             while (Player.currentHeightAll < 5 * ID.sectionHeight * ID.blockWidthHeight)
             {
-                Block top = Enumerable.Range(1, ID.sectionHeight).SelectMany(y => Enumerable.Range(1, ID.blocksWideTower - 2).Select(x => Game1.blockEngine.foregroundBlocks[x, y]))
+                Block top = Enumerable.Range(1, ID.sectionHeight).SelectMany(y => Enumerable.Range(1, ID.blocksWideTower - 2)
+                    .Where(x => Enumerable.Range(x - 1, 3).All(i => Game1.blockEngine.foregroundBlocks[i, y - 1].reference != ID.spikeUp)).Select(x => Game1.blockEngine.foregroundBlocks[x, y]))
                     .First(b => b.reference == ID.foregroundPlatform);
                 standAt(player, new Vector2(top.rect.Center.X, top.rect.Top));
                 wait(60);
