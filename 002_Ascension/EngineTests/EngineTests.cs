@@ -106,10 +106,23 @@ namespace EngineTests
             Assert.Equal(2, engine._manager.getLevelNumber());
             Assert.Equal(engine._manager.getLevel()._ascVec, engine._player._sprite.Position);
             engine._manager.nextLevel();
-            // Floor 3 has pits at 14..15 by 4..5.
-            engine._player._sprite.Position = at(14, 4);
+            // Floor 3's pit is at 14..15 in the bottom row; feet that reach its top edge fall 300 px
+            // onto floor 2, at 5 px a frame, and Up held on the way probes the map above them.
+            Vector2f pit = new Vector2f(14 * 16 + 8, 19 * 16 - 7);
+            engine._player._sprite.Position = pit;
             engine._manager.checkMove(engine._player._sprite.Position, 0);
+            Process.Start("xdotool", "keydown Up").WaitForExit();
+            try
+            {
+                for (int frame = 0; frame < 60; frame++)
+                {
+                    call(engine, "loop");
+                    call(engine, "render");
+                }
+            }
+            finally { Process.Start("xdotool", "keyup Up").WaitForExit(); }
             Assert.Equal(2, engine._manager.getLevelNumber());
+            Assert.Equal(pit, engine._player._sprite.Position);
             engine._player._sprite.Position = at(3, 3);
             engine._manager.checkMove(engine._player._sprite.Position, 0);
             play(engine, 0);

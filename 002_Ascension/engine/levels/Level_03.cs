@@ -7,9 +7,11 @@ using Ascension.textures;
 namespace Ascension.levels
 {
     /// <summary>
-    /// Floor 3: pits and a trap switch that drop the player back to floor 2, a save point before
+    /// Floor 3: a pit and a trap switch that drop the player back to floor 2, a save point before
     /// the snake's floor, a heart container, a spawner, a slime, a caster, a stalker, a
-    /// ghost and a turret.
+    /// ghost and a turret. A fall starts 300 px above where the player stands, and arrow keys
+    /// still probe the map during it, so the pit and the switch are in the hall's bottom row; the
+    /// switch sits under a block of wall, so it is only reached from that row.
     /// </summary>
     class Level_03 : Level_Base
     {
@@ -17,8 +19,9 @@ namespace Ascension.levels
         {
             down(3, 3);
             up(28, 3);
-            fill(14, 4, 2, 2, 0);
-            _collect.Add(new TrapSwitch(engine, at(10, 10)));
+            fill(14, 19, 2, 1, 0);
+            fill(9, 17, 3, 2, 7);
+            _collect.Add(new TrapSwitch(engine, at(10, 19)));
             _collect.Add(new SavePoint(engine, at(26, 3)));
             _collect.Add(new HeartContainer(engine, new Vector2f(6 * 16, 16 * 16)));
             // The spawner is more than 160 px below row 3, so the walk from the stairs down to
