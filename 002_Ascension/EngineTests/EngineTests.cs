@@ -256,25 +256,52 @@ namespace EngineTests
             Assert.Equal(2.5f, next._player._hp);
         }
 
-        [Fact]
-        public void TheSnakesTriggerStartsBossModeAndItsDeathEndsIt()
+        /// <summary>
+        /// Floor 4 after one frame with the player on the snake's trigger, and its snake.
+        /// </summary>
+        static Snake_Cont snakeFight(Engine engine)
         {
-            Engine engine = newGame();
             for (int i = 0; i < 3; i++)
             {
                 engine._manager.nextLevel();
             }
             engine._player._sprite.Position = new Vector2f(63 * 16 + 8, 4 * 16);
             play(engine, 0);
+            return (Snake_Cont)field(engine._manager.getLevel(), "_snake").GetValue(engine._manager.getLevel());
+        }
+
+        [Fact]
+        public void TheSnakesTriggerStartsBossModeAndItsDeathEndsIt()
+        {
+            Engine engine = newGame();
+            Snake_Cont snake = snakeFight(engine);
             Assert.True(engine.bossMode());
             Assert.False(engine._manager.checkMove(at(62, 3), 2));
-            Snake_Cont snake = (Snake_Cont)field(engine._manager.getLevel(), "_snake").GetValue(engine._manager.getLevel());
             // The last of its ten hits; hits are a second apart.
             field(snake, "_hp").SetValue(snake, (byte)1);
             Thread.Sleep(1000);
             snake.hit();
             Assert.False(engine.bossMode());
             Assert.True(engine._manager.checkMove(at(69, 12), 0));
+        }
+
+        [Fact]
+        public void ARetreatBegunWhileTheHeadMovesNorthTurnsToAHoleAndWaitsForTheNextPeek()
+        {
+            Engine engine = newGame();
+            Snake_Cont snake = snakeFight(engine);
+            // The head heads N between the holes at 1032 and 1112; the hit to 7 starts the retreat.
+            Segment head = new Segment(engine, snake, new Vector2f(1096, 40), true, 0);
+            snake._snake = new List<Segment> { head };
+            field(snake, "_hp").SetValue(snake, (byte)8);
+            Thread.Sleep(1000);
+            snake.hit();
+            for (int frame = 0; frame < 200; frame++)
+            {
+                call(engine, "loop");
+            }
+            Assert.Equal(1112f, head._sprite.Position.X);
+            Assert.Equal((byte)0, field(snake, "ai").GetValue(snake));
         }
 
         [Fact]

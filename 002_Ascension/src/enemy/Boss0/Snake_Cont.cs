@@ -231,8 +231,7 @@ namespace Ascension.enemy.Boss0 {
                 _snake[i].move();
             }
 
-            // Frozen during retreat so the last chase counter value decides re-aiming.
-            if (ai != 4) { counter++; }
+            counter++;
         }
 
         public void peek() {
