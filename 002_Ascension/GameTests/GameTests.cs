@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -179,6 +180,73 @@ namespace GameTests
             arena.data[5, 6] = ID.foregroundPlatform;
             engine.setUpLevelEditor(arena);
             Assert.Equal(engine.foregroundBlocks[5, 5].rect, edited);
+        }
+
+        /// <summary>
+        /// From the start door to the exit door by walking, falls and the high jump, which rises
+        /// straight up with nothing solid over the head, steps one cell aside at its top and falls;
+        /// landing on a spike ends the route.
+        /// </summary>
+        [Fact]
+        public void ChallengeTowersHaveARouteFromTheStartDoorToTheExit()
+        {
+            const BindingFlags consts = BindingFlags.NonPublic | BindingFlags.Static;
+            float power = (float)typeof(Player).GetField("maxJumpPower", consts).GetValue(null);
+            float gravity = 2 * (float)typeof(Player).GetField("drag", consts).GetValue(null) * Frame.gameTime.ElapsedGameTime.Milliseconds;
+            float rise = 0;
+            for (float v = power; v > 0; v -= gravity)
+            {
+                rise += v;
+            }
+            int seed = Game1.challengeSeed;
+            Game1.gamePlay.ascensionMode = Gameplay.AscensionMode.challenge;
+            foreach (int s in Enumerable.Range(0, 21))
+            {
+                Game1.challengeSeed = s;
+                Game1.gamePlay.startNewGame(Gameplay.GameType.ascension, Gameplay.ArenaType.ascension);
+                Rectangle door = engine.prisonDoor.rect;
+                Game1.players[0].setCharacterSkin(0);
+                Game1.players[0].newGame(new Vector2(door.Center.X, door.Bottom));
+                int body = Game1.players[0].getBoundRect.Height;
+                Block[,] cells = engine.foregroundBlocks;
+                Func<int, int, bool> free = (x, y) => !cells[x, y].solid;
+                bool[,] reached = new bool[cells.GetLength(0), cells.GetLength(1)];
+                Queue<Point> route = new Queue<Point>();
+                Action<int, int> fall = (x, y) =>
+                {
+                    while (free(x, y + 1))
+                    {
+                        y++;
+                    }
+                    if (!cells[x, y + 1].deadly && !reached[x, y])
+                    {
+                        reached[x, y] = true;
+                        route.Enqueue(new Point(x, y));
+                    }
+                };
+                fall(door.Center.X / ID.blockWidthHeight, door.Bottom / ID.blockWidthHeight - 1);
+                while (route.Count > 0)
+                {
+                    Point at = route.Dequeue();
+                    // The rows from the head's highest to the feet's at the top of the jump.
+                    int feet = (at.Y + 1) * ID.blockWidthHeight, head = (int)((feet - body - rise) / ID.blockWidthHeight), top = (int)((feet - rise) / ID.blockWidthHeight);
+                    bool jump = Enumerable.Range(head, at.Y - head).All(y => free(at.X, y));
+                    foreach (int x in new[] { at.X - 1, at.X + 1 })
+                    {
+                        if (free(x, at.Y))
+                        {
+                            fall(x, at.Y);
+                        }
+                        if (jump && Enumerable.Range(head, top - head + 1).All(y => free(x, y)))
+                        {
+                            fall(x, top);
+                        }
+                    }
+                }
+                Block exit = Enumerable.Range(0, ID.sectionHeight).Select(y => cells[ID.blocksWideTower / 2, y]).Single(b => b.reference == ID.prisonDoor);
+                Assert.True(reached[ID.blocksWideTower / 2, exit.rect.Bottom / ID.blockWidthHeight - 1], "seed " + s);
+            }
+            Game1.challengeSeed = seed;
         }
     }
 }

@@ -35,10 +35,23 @@ namespace Ascension
         /// </summary>
         private bool raceRespawn;
         private Random random = new Random();
+        /// <summary>
+        /// The rows of climbRows laid since the tower's floor.
+        /// </summary>
+        private int climbRow;
 
         public Vector2 chestVect;
 
         private const int normalSection = 0, startSection = 1, exitSection = 2, respawnSection = 3;
+
+        // The way up, laid over the first five columns of every platform row above the start's
+        // floor, bottom row first, in turn: x platform, . gap, space as built. A player jumps
+        // from the floor in column 2 to land on column 3, walks to 5, jumps to 4, jumps to 3,
+        // walks to 1, jumps to 2, and again from there. Each high jump leaves from under a gap,
+        // and the row above that gap is free over both its takeoff and its landing, so no head
+        // hits a platform. The challenge exit's ledge comes as the ninth row and matches the
+        // first: free in columns 1 and 2, platform in 3 to 5.
+        private static readonly string[] climbRows = { "..xxx", " ..x.", "xxx..", ".x.. " };
 
         // Arena maps, one character a cell: . empty, # wall, = platform, D enemy door, 1-4 player
         // spawns, T torch, | enemy-only wall. The looped arena leaves gaps in its outer walls to
@@ -136,7 +149,9 @@ namespace Ascension
             obstacles = !race || Game1.raceObstacleSections == 0 || (Game1.raceObstacleSections == 2 && random.Next(0, 2) == 0);
 
             int sections = getYDimension / ID.sectionHeight;
-            for (int i = 0; i < sections; i++)
+            // From the floor up, so that the platform rows take climbRows in turn.
+            climbRow = 0;
+            for (int i = sections - 1; i >= 0; i--)
             {
                 int kind = i == sections - 1 ? startSection : (i == 0 && challenge ? exitSection : normalSection);
                 buildSection(i * ID.sectionHeight, i * ID.sectionHeight * ID.blockWidthHeight, kind);
@@ -164,14 +179,15 @@ namespace Ascension
             switch (kind)
             {
                 case startSection:
-                    // A floor, the door in the middle of it, and two steps up each side.
+                    // A floor, the door in the middle of it, and two steps up on the right; the way
+                    // up starts on the left.
                     for (int i = 1; i < width - 1; i++)
                     {
                         map[i, height - 1] = ID.foregroundWall;
                     }
                     map[width / 2, height - 2] = ID.prisonDoor;
-                    map[1, 3] = map[2, 3] = map[width - 3, 3] = map[width - 2, 3] = ID.foregroundPlatform;
-                    map[3, 1] = map[4, 1] = map[width - 5, 1] = map[width - 4, 1] = ID.foregroundPlatform;
+                    map[width - 3, 3] = map[width - 2, 3] = ID.foregroundPlatform;
+                    map[width - 5, 1] = map[width - 4, 1] = ID.foregroundPlatform;
                     break;
                 case exitSection:
                     // The exit stands on a ledge that is reached round its ends.
@@ -209,9 +225,10 @@ namespace Ascension
                     }
                     if (hazards)
                     {
-                        // Spikes on a platform and a trap in the right wall, firing left.
+                        // Spikes on a platform off the way up and a trap in the right wall, firing
+                        // left.
                         int x = 1 + random.Next(0, width - 2), row = 1 + 2 * random.Next(0, height / 2);
-                        if (map[x, row] == ID.foregroundPlatform)
+                        if (map[x, row] == ID.foregroundPlatform && x > climbRows[0].Length)
                         {
                             map[x, row - 1] = ID.spikeUp;
                         }
@@ -229,6 +246,21 @@ namespace Ascension
                         }
                     }
                     break;
+            }
+            if (kind == startSection || kind == normalSection)
+            {
+                // The platform rows above the floor, bottom first.
+                for (int j = kind == startSection ? height - 3 : height - 1; j > 0; j -= 2)
+                {
+                    string row = climbRows[climbRow++ % climbRows.Length];
+                    for (int i = 0; i < row.Length; i++)
+                    {
+                        if (row[i] != ' ')
+                        {
+                            map[1 + i, j] = row[i] == 'x' ? ID.foregroundPlatform : ID.empty;
+                        }
+                    }
+                }
             }
             for (int j = 0; j < height; j++)
             {
