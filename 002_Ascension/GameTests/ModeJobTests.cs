@@ -174,6 +174,10 @@ namespace GameTests
                 Assert.Contains(Enumerable.Range(0, Game1.blockEngine.getYDimension).Select(y => Game1.blockEngine.foregroundBlocks[(int)spawn.X / ID.blockWidthHeight, y]),
                     b => b.reference == ID.player1Spawn + i && b.rect.Bottom == spawn.Y);
             }
+            // The way up stands over the respawn floor within a high jump: two rows above it.
+            Block[,] blocks = Game1.blockEngine.foregroundBlocks;
+            int spawnRow = Enumerable.Range(0, Game1.blockEngine.getYDimension).Single(y => blocks[(int)Game1.gamePlay.playerSpawnVect[0].X / ID.blockWidthHeight, y].rect.Bottom == Game1.gamePlay.playerSpawnVect[0].Y);
+            Assert.Contains(Enumerable.Range(1, 5), x => blocks[x, spawnRow - 1].reference == ID.foregroundPlatform);
         }
 
         /// <summary>

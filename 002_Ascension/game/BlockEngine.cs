@@ -45,12 +45,14 @@ namespace Ascension
         private const int normalSection = 0, startSection = 1, exitSection = 2, respawnSection = 3;
 
         // The way up, laid over the first five columns of every platform row above the start's
-        // floor, bottom row first, in turn: x platform, . gap, space as built. A player jumps
-        // from the floor in column 2 to land on column 3, walks to 5, jumps to 4, jumps to 3,
-        // walks to 1, jumps to 2, and again from there. Each high jump leaves from under a gap,
-        // and the row above that gap is free over both its takeoff and its landing, so no head
-        // hits a platform. The challenge exit's ledge comes as the ninth row and matches the
-        // first: free in columns 1 and 2, platform in 3 to 5.
+        // floor or a race respawn area's, bottom row first, in turn: x platform, . gap, space as
+        // built. A player jumps from the floor in column 2 to land on column 3, walks to 5, jumps
+        // to 4, jumps to 3, walks to 1, jumps to 2, and again from there. Each high jump leaves
+        // from under a gap, and the row above that gap is free over both its takeoff and its
+        // landing, so no head hits a platform. Over a respawn floor the pattern runs on from the
+        // rows below, and each of its rows has a gap beside a platform to jump up through. The
+        // challenge exit's ledge comes as the ninth row and matches the first: free in columns 1
+        // and 2, platform in 3 to 5.
         private static readonly string[] climbRows = { "..xxx", " ..x.", "xxx..", ".x.. " };
 
         // Arena maps, one character a cell: . empty, # wall, = platform, D enemy door, 1-4 player
@@ -198,7 +200,8 @@ namespace Ascension
                     map[width / 2, height - 2] = ID.prisonDoor;
                     break;
                 case respawnSection:
-                    // A whole floor with the spawn points in the columns of the tower start.
+                    // A whole floor with the spawn points in the columns of the tower start; the way
+                    // up runs on above it.
                     for (int i = 1; i < width - 1; i++)
                     {
                         map[i, height - 1] = ID.foregroundPlatform;
@@ -247,10 +250,10 @@ namespace Ascension
                     }
                     break;
             }
-            if (kind == startSection || kind == normalSection)
+            if (kind != exitSection)
             {
                 // The platform rows above the floor, bottom first.
-                for (int j = kind == startSection ? height - 3 : height - 1; j > 0; j -= 2)
+                for (int j = kind == normalSection ? height - 1 : height - 3; j > 0; j -= 2)
                 {
                     string row = climbRows[climbRow++ % climbRows.Length];
                     for (int i = 0; i < row.Length; i++)
