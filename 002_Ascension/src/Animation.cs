@@ -76,7 +76,7 @@ namespace Ascension
 
             //Set the origin as a vector 2.
             origin.X = frameWidth / 2;
-            origin.Y = tex.Height / 2;
+            origin.Y = frameHeight / 2;
 
             //Instantiate the source rectangle that will be used to cull from the texture.
             source = new Rectangle(0, 0, frameWidth, frameHeight);
@@ -99,7 +99,7 @@ namespace Ascension
 
             //Set the origin as a vector 2.
             origin.X = frameWidth / 2;
-            origin.Y = tex.Height / 2;
+            origin.Y = frameHeight / 2;
 
             //Instantiate the source rectangle that will be used to cull from the texture.
             source = new Rectangle(0, 0, frameWidth, frameHeight);
