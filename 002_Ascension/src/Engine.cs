@@ -194,11 +194,16 @@ namespace Ascension {
             // create the text buffer
             this._textBuffer = new Text_Manager();
             // define event responces to window events
+            this._win.Closed -= new EventHandler(OnClosed);
             this._win.Closed += new EventHandler(OnClosed);
+            this._win.GainedFocus -= new EventHandler(this.gainFocus);
             this._win.GainedFocus += new EventHandler(this.gainFocus);
+            this._win.LostFocus -= new EventHandler(this.lostFocus);
             this._win.LostFocus += new EventHandler(this.lostFocus);
             // This is the only way to catch these key presses and pause the game.
+            this._win.KeyReleased -= new EventHandler<KeyEventArgs>(this.OnKeyRelease);
             this._win.KeyReleased += new EventHandler<KeyEventArgs>(this.OnKeyRelease);
+            this._win.KeyPressed -= new EventHandler<KeyEventArgs>(this.OnKeyPress);
             this._win.KeyPressed += new EventHandler<KeyEventArgs>(this.OnKeyPress);
             // generate a manager for the levels
             this._manager = new Level_Manager(this, this._win);
@@ -341,28 +346,34 @@ namespace Ascension {
             this._music.Stop();
             this.PlayMusic("audio/track_7.wav");
             this._music.Play();
-            try {
-                // while the game is running, loop draw and display
-                while (this.run) {
-                    // 60 times per second update events
-                    this._win.DispatchEvents();
-                    // when the game isn't paused update the gamestate.
-                    if (!this.pause) {
-                        this.loop();
+            bool debugRoom;
+            do {
+                debugRoom = false;
+                try {
+                    // while the game is running, loop draw and display
+                    while (this.run) {
+                        // 60 times per second update events
+                        this._win.DispatchEvents();
+                        // when the game isn't paused update the gamestate.
+                        if (!this.pause) {
+                            this.loop();
+                        }
+                        // Rendering still runs while paused, so messages and the pause state stay on
+                        // screen.
+                        this.render();
                     }
-                    // Rendering still runs while paused, so messages and the pause state stay on
-                    // screen.
-                    this.render();
+                    this.gameOver();
+                } catch (Exception e) {
+                    Console.WriteLine("Entering Debug Room...");
+                    Console.WriteLine(e);
+                    this.pause = false;
+                    this._manager.currentLevel = 0;
+                    this._player._sprite.Position = this._manager.getLevel()._dscVec;
+                    this._player._sprite.Color = Color.White;
+                    this._player.restoreHP(this._player._maxHP - this._player._hp);
+                    debugRoom = true;
                 }
-                this.gameOver();
-            } catch {
-                Console.WriteLine("Entering Debug Room...");
-                this.pause = false;
-                this._manager.currentLevel = 0;
-                this._player._sprite.Position = this._manager.getLevel()._dscVec;
-                this._player._sprite.Color = Color.White;
-                this._player.restoreHP(this._player._maxHP - this._player._hp);
-            }
+            } while (debugRoom);
         }
         /// <summary>
         /// let player move around
@@ -994,8 +1005,8 @@ namespace Ascension {
                 }
                 this._win.Display();
             }
-            // initalization() adds the window event handlers again, so each game over makes every
-            // handler run one extra time per event.
+            // initalization() replaces the window event handlers, so each handler still runs once
+            // per event.
             this.initalization();
             this.ascension();
         }
