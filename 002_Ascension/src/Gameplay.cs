@@ -1442,7 +1442,7 @@ namespace Ascension
                     break;
                 case (1):
                     // Every active player can move the cursor and confirm. If several confirm in
-                    // the same frame, the state advances more than once.
+                    // the same frame, the menu still moves on to the slide-out only once.
                     for (int i = 0; i < Game1.players.Length; i++)
                     {
                         if (Game1.players[i].active)
@@ -1455,7 +1455,7 @@ namespace Ascension
                                 || Game1.controllingPlayers.buttonPressed(i, Buttons.Start))
                                 {
                                     GameSoundEffects.select.Play();
-                                replayOptionsState++;
+                                replayOptionsState = 2;
                                 }
                         }
                     }
@@ -2956,6 +2956,17 @@ namespace Ascension
             color = Color.White;
         }
         /// <summary>
+        /// Returns the next active slot after the given one, or -1 when there is none.
+        /// </summary>
+        private int nextActivePlayer(int from)
+        {
+            for (int i = from + 1; i < Game1.players.Length; i++)
+            {
+                if (Game1.players[i].active) return i;
+            }
+            return -1;
+        }
+        /// <summary>
         /// Jumps straight to the HUD slide-in: the door is reset, every active player is snapped to
         /// its spawn X at its current height, and the title overlay is cleared.
         /// </summary>
@@ -3031,12 +3042,12 @@ namespace Ascension
                     }
                     break;
                 case (2):
-                    // Players up to currentPlayer are updated by index. The walk-out assumes the
-                    // active players occupy slots 0 to numberPlayers - 1.
+                    // Players up to currentPlayer are updated by index. Inactive slots below it
+                    // are skipped.
                     for (int i = 0; i <= currentPlayer; i++)
                     {
                         if (i == currentPlayer) Game1.players[i].directControlUpdate(gameTime, 1, Vector2.Zero);
-                        else Game1.players[i].aiUpdate(gameTime, Vector2.Zero, false, false, false);
+                        else if (Game1.players[i].active) Game1.players[i].aiUpdate(gameTime, Vector2.Zero, false, false, false);
                     }
 
                     color.A += 5;
@@ -3066,9 +3077,9 @@ namespace Ascension
                             // the door closes.
                             if (Math.Abs(Game1.players[i].getPosition.X - playerSpawnVect[i].X) <= 5)
                             {
-                                if (currentPlayer < numberPlayers - 1)
+                                if (nextActivePlayer(currentPlayer) >= 0)
                                 {
-                                    currentPlayer++;
+                                    currentPlayer = nextActivePlayer(currentPlayer);
                                     color.A = 0;
                                     color.R = 0;
                                     color.G = 0;
@@ -3082,7 +3093,7 @@ namespace Ascension
                                 }
                             }
                         }
-                        else Game1.players[i].aiUpdate(gameTime, Vector2.Zero, false, false, false);
+                        else if (Game1.players[i].active) Game1.players[i].aiUpdate(gameTime, Vector2.Zero, false, false, false);
                     }
                     break;
                 case (4):
