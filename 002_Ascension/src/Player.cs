@@ -336,7 +336,7 @@ namespace Ascension
                             {
                                 if (Game1.blockEngine.foregroundBlocks[i, j].pos.Y + 128f >= Game1.camera.cameraArea.Y)
                                 {
-                                    if (Game1.blockEngine.foregroundBlocks[i, j].reference == 0 && Game1.blockEngine.foregroundBlocks[i, j + 1].solid)
+                                    if (Game1.blockEngine.foregroundBlocks[i, j].reference == 0 && Game1.blockEngine.foregroundBlocks[i, j + 1].solid && !Game1.blockEngine.foregroundBlocks[i, j + 1].deadly)
                                     {
                                         position.X = Game1.blockEngine.foregroundBlocks[i, j + 1].pos.X + 64f - standing.frameWidth * 0.5f;
                                         position.Y = Game1.blockEngine.foregroundBlocks[i, j + 1].pos.Y - standing.frameHeight;
@@ -1724,7 +1724,7 @@ namespace Ascension
             {
                 if (amount <= 0)
                     amount = 1;
-                for (int i = 0; i <= amount; i++)
+                for (int i = 0; i < amount; i++)
                 {
                     hp--;
                     if (removeHPIcon() == 3)
