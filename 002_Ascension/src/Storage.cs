@@ -151,13 +151,18 @@ namespace Ascension
 
                 Stream stream = container.OpenFile(filename, FileMode.Open);
 
-                BinaryReader reader = new BinaryReader(stream);
+                try
+                {
+                    BinaryReader reader = new BinaryReader(stream);
 
-                Player.loadHighScores(reader);
+                    Player.loadHighScores(reader);
+                }
+                finally
+                {
+                    stream.Close();
 
-                stream.Close();
-
-                container.Dispose();
+                    container.Dispose();
+                }
 
                 Game1.accessingStorage = false;
             }
@@ -200,57 +205,62 @@ namespace Ascension
 
                 BinaryReader reader = new BinaryReader(stream);
 
-                // The read order must match DoSaveGameOptions field for field and byte for byte.
-                // Adding a field means appending it to both methods; an older, shorter file then
-                // throws EndOfStreamException partway through and keeps the values read so far.
-                Game1.titleScreen.options.setMusicVol = reader.ReadByte();
-                Game1.titleScreen.options.setFxVol = reader.ReadByte();
+                try
+                {
+                    // The read order must match DoSaveGameOptions field for field and byte for byte.
+                    // Adding a field means appending it to both methods; an older, shorter file then
+                    // throws EndOfStreamException partway through and keeps the values read so far.
+                    Game1.titleScreen.options.setMusicVol = reader.ReadByte();
+                    Game1.titleScreen.options.setFxVol = reader.ReadByte();
 
-                // The third byte is the saved screen scale, applied against the current viewport
-                // size.
-                ScreenSize.setBaseScreenSize(Game1.graphics.GraphicsDevice.Viewport.Width, Game1.graphics.GraphicsDevice.Viewport.Height, reader.ReadByte());
+                    // The third byte is the saved screen scale, applied against the current viewport
+                    // size.
+                    ScreenSize.setBaseScreenSize(Game1.graphics.GraphicsDevice.Viewport.Width, Game1.graphics.GraphicsDevice.Viewport.Height, reader.ReadByte());
 
-                // The stored count equals chestContents.Length at save time, so changing the array
-                // length shifts every field after it.
-                for (int i = 0; i < Game1.chestContents.Length; i++)
-                    Game1.chestContents[i] = reader.ReadBoolean();
+                    // The stored count equals chestContents.Length at save time, so changing the array
+                    // length shifts every field after it.
+                    for (int i = 0; i < Game1.chestContents.Length; i++)
+                        Game1.chestContents[i] = reader.ReadBoolean();
 
-                #region      start of challenge mode data load
+                    #region      start of challenge mode data load
 
-                Game1.battleMatchPoints = reader.ReadByte();
-                Game1.battleMaxHP = reader.ReadByte();
-                Game1.battleProjectileType = reader.ReadByte();
-                Game1.battleProjectileCount = reader.ReadByte();
-                Game1.battleProjectileStrength = reader.ReadByte();
-                Game1.battleMeleeStrength = reader.ReadByte();
+                    Game1.battleMatchPoints = reader.ReadByte();
+                    Game1.battleMaxHP = reader.ReadByte();
+                    Game1.battleProjectileType = reader.ReadByte();
+                    Game1.battleProjectileCount = reader.ReadByte();
+                    Game1.battleProjectileStrength = reader.ReadByte();
+                    Game1.battleMeleeStrength = reader.ReadByte();
 
-                Game1.hordeRegroupPhase = reader.ReadByte();
-                Game1.hordeMaxHP = reader.ReadByte();
-                Game1.hordeProjectileType = reader.ReadByte();
-                Game1.hordeProjectileCount = reader.ReadByte();
-                Game1.hordeProjectileStrength = reader.ReadByte();
-                Game1.hordeMeleeStrength = reader.ReadByte();
+                    Game1.hordeRegroupPhase = reader.ReadByte();
+                    Game1.hordeMaxHP = reader.ReadByte();
+                    Game1.hordeProjectileType = reader.ReadByte();
+                    Game1.hordeProjectileCount = reader.ReadByte();
+                    Game1.hordeProjectileStrength = reader.ReadByte();
+                    Game1.hordeMeleeStrength = reader.ReadByte();
 
-                // The seed is the only four-byte field in this file; every other field here is one
-                // byte or one bool.
-                Game1.challengeSeed = reader.ReadInt32();
+                    // The seed is the only four-byte field in this file; every other field here is one
+                    // byte or one bool.
+                    Game1.challengeSeed = reader.ReadInt32();
 
-                Game1.raceMatchPoints = reader.ReadByte();
-                Game1.raceObstacleSections = reader.ReadByte();
-                Game1.raceHazards = reader.ReadByte();
+                    Game1.raceMatchPoints = reader.ReadByte();
+                    Game1.raceObstacleSections = reader.ReadByte();
+                    Game1.raceHazards = reader.ReadByte();
 
-                #endregion
+                    #endregion
 
-                #region First look at expanded settings
+                    #region First look at expanded settings
 
-                Game1.chestFrequency = reader.ReadByte();
-                Game1.projectilesPerChest = reader.ReadByte();
+                    Game1.chestFrequency = reader.ReadByte();
+                    Game1.projectilesPerChest = reader.ReadByte();
 
-                #endregion
+                    #endregion
+                }
+                finally
+                {
+                    stream.Close();
 
-                stream.Close();
-
-                container.Dispose();
+                    container.Dispose();
+                }
 
                 Game1.accessingStorage = false;
             }
@@ -373,15 +383,20 @@ namespace Ascension
 
                 Stream stream = container.OpenFile(filename, FileMode.Open);
 
-                BinaryReader reader = new BinaryReader(stream);
+                try
+                {
+                    BinaryReader reader = new BinaryReader(stream);
 
-                // The editor reader and writer define this file's layout; they must stay
-                // symmetric.
-                Game1.levelEditor.load(reader);
+                    // The editor reader and writer define this file's layout; they must stay
+                    // symmetric.
+                    Game1.levelEditor.load(reader);
+                }
+                finally
+                {
+                    stream.Close();
 
-                stream.Close();
-
-                container.Dispose();
+                    container.Dispose();
+                }
 
                 Game1.accessingStorage = false;
             }
