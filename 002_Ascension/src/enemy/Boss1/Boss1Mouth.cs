@@ -16,6 +16,7 @@ namespace Ascension.enemy.Boss1
         private bool frame = true;               
         private Clock _frameClock;
         private Clock _tongueClock;
+        private bool _licking;
         private Engine _engine;
         public int _behavior;
         private int _direction;
@@ -81,6 +82,10 @@ namespace Ascension.enemy.Boss1
                     _sprite.Position = new Vector2f(x, y + 24);
                     if (_eyes._lickRange)
                     {
+                        if (!_licking)
+                        {
+                            _tongueClock.Restart();
+                        }
                         _sprite.TextureRect = new IntRect(48, 16, 48, 32);
                         // A new tongue is made and added to the horde on every frame that lick
                         // range holds, not once per lick.
@@ -109,6 +114,7 @@ namespace Ascension.enemy.Boss1
                         frame = !frame;
                         _frameClock.Restart();
                     }
+                    _licking = _eyes._lickRange;
 
                     break;
                 case 1:
@@ -122,6 +128,10 @@ namespace Ascension.enemy.Boss1
                     _sprite.Position = new Vector2f(newX, newY + 24);
                     if (_eyes._lickRange)
                     {
+                        if (!_licking)
+                        {
+                            _tongueClock.Restart();
+                        }
                         _sprite.TextureRect = new IntRect(48, 16, 48, 32);
                         _tongueBase = new Boss1TongueBase(_engine, new Vector2f(_sprite.Position.X, _sprite.Position.Y + 16), this);
                         _engine._manager.getLevel()._horde.Add(_tongueBase);
@@ -145,6 +155,7 @@ namespace Ascension.enemy.Boss1
                         frame = !frame;
                         _frameClock.Restart();
                     }
+                    _licking = _eyes._lickRange;
 
                     break;
             }
