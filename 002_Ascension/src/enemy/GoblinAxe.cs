@@ -105,8 +105,8 @@ namespace Ascension.enemy
                 float posX, posY;
                 posX = _sprite.Position.X;
                 posY = _sprite.Position.Y;
-                // If the player was level with the start, neither branch runs and the slow axe
-                // stays in place.
+                // If the player was level with the start, the slow axe moves down like a throw
+                // below the start.
                 if (_playerPos.Y < _startPos.Y)
                 {
                     if (_engine._manager.checkLeap(this, new Vector2f(posX, posY - 0.5f), false))
@@ -123,7 +123,7 @@ namespace Ascension.enemy
                     }
 
                 }
-                if (_playerPos.Y > _startPos.Y)
+                else
                 {
                     if (_engine._manager.checkLeap(this, new Vector2f(posX, posY + 0.5f), false))
                     {
