@@ -88,7 +88,7 @@ namespace Ascension.enemy
                     case 0:
                         dir = 3;
                         // Lightning is fired before the position changes, so it leaves from the
-                        // old spot. Cases 4 and 7 don't set dir and reuse the previous value.
+                        // old spot. Cases 4 to 7 all fire from the same spot with dir 1.
                         throwLightning(_engine._player._sprite.Position);
                         // Inside this rectangle the position is set relative to the player.
                         // Outside it, the caster instead shifts 80 px from its own spot, away from
@@ -218,6 +218,7 @@ namespace Ascension.enemy
                         _clock.Restart();
                         break;
                     case 4:
+                        dir = 1;
                         throwLightning(_engine._player._sprite.Position);
                         if (playerPos.X >= 96 && playerPos.X <= 1344 && playerPos.Y >= 96 && playerPos.Y <= 1024)
                         {
@@ -314,6 +315,7 @@ namespace Ascension.enemy
                         _clock.Restart();
                         break;
                     case 7:
+                        dir = 1;
                         throwLightning(_engine._player._sprite.Position);
                         if (playerPos.X >= 96 && playerPos.X <= 1344 && playerPos.Y >= 96 && playerPos.Y <= 1024)
                         {
