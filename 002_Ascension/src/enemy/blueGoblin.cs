@@ -130,13 +130,13 @@ namespace Ascension.enemy {
 
             // Steps 0.5 px per axis per call; a move only happens where checkLeap allows the
             // probed point.
-            if (playerPos.X <= spriteX && _engine._manager.checkLeap(this, new Vector2f(spriteX, spriteY), true)) {
+            if (playerPos.X <= spriteX && _engine._manager.checkLeap(this, new Vector2f(spriteX - 16, spriteY), true)) {
                 spriteX -= 0.5f;
             }
             else if (_engine._manager.checkLeap(this, new Vector2f(spriteX + 16, spriteY), true)) {
                 spriteX += 0.5f;
             }
-            if (playerPos.Y <= spriteY && _engine._manager.checkLeap(this, new Vector2f(spriteX, spriteY), true)) {
+            if (playerPos.Y <= spriteY && _engine._manager.checkLeap(this, new Vector2f(spriteX, spriteY - 16), true)) {
                 spriteY -= 0.5f;
             }
             else if (_engine._manager.checkLeap(this, new Vector2f(spriteX, spriteY + 16), true)) {
