@@ -181,7 +181,7 @@ namespace Ascension.enemy
 
             // When the player is to the right, only the leading edge 16 pixels to the right is
             // checked. If that fails too, X does not move.
-            if((playerPos.X <= posX) && _engine._manager.checkLeap(this, new Vector2f(posX, posY), true))
+            if((playerPos.X <= posX) && _engine._manager.checkLeap(this, new Vector2f(posX - 16, posY), true))
             {
                 posX -= 0.5f;
             }
@@ -190,7 +190,7 @@ namespace Ascension.enemy
                 posX += 0.5f;
             }
 
-            if ((playerPos.Y <= posY) && _engine._manager.checkLeap(this, new Vector2f(posX, posY), true))
+            if ((playerPos.Y <= posY) && _engine._manager.checkLeap(this, new Vector2f(posX, posY - 16), true))
             {
                 posY -= 0.5f;
             }
