@@ -313,6 +313,13 @@ namespace EngineTests
             play(engine, 1200);
             Assert.Equal(0f, engine._player._hp);
             Assert.False(engine.run);
+
+            // The game over sets the game up again on the same window; P released once still
+            // pauses.
+            call(engine, "initalization");
+            EventHandler<KeyEventArgs> released = (EventHandler<KeyEventArgs>)typeof(RenderWindow).GetField("KeyReleased", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+            released(window, new KeyEventArgs(Keyboard.Key.P));
+            Assert.True((bool)field(engine, "pause").GetValue(engine));
         }
     }
 }

@@ -334,6 +334,20 @@ namespace GameTests
             Assert.Equal(Game1.battleMatchPoints, kills);
             Assert.Equal(kills, Game1.players[0].getCurrentScore);
             Assert.Equal(new[] { 1, 2, 0, 0 }, get<int[]>(Game1.gamePlay, "playerRank"));
+
+            // Both players confirm REPLAY on the same frame, and the match starts again.
+            wait(200);
+            choose(0, Buttons.A);
+            frame((0, Buttons.A), (1, Buttons.A));
+            wait(200);
+            Assert.Equal(0, gamePlayState);
+
+            // In the new match, a shot of strength 1 takes one heart.
+            waitFor(playing);
+            waitFor(() => !Game1.players[1].isDead && !get<bool>(Game1.players[1], "invulnerable"));
+            int hp = get<int>(Game1.players[1], "hp");
+            Game1.players[1].projectileDamage(Vector2.Zero, 0, 1);
+            Assert.Equal(hp - 1, get<int>(Game1.players[1], "hp"));
         }
 
         [Fact]
