@@ -118,6 +118,14 @@ namespace GameTests
         /// </summary>
         static void join(params int[] pads)
         {
+            joinLeaving(-1, pads);
+        }
+
+        /// <summary>
+        /// As join, but the pad leaving presses B in character select instead of locking in.
+        /// </summary>
+        static void joinLeaving(int leaving, params int[] pads)
+        {
             Game1.titleScreen.enterMainBorder();
             wait(120);
             press(0, Buttons.B);
@@ -135,7 +143,7 @@ namespace GameTests
             wait(120);
             foreach (int pad in pads)
             {
-                press(pad, Buttons.A);
+                press(pad, pad == leaving ? Buttons.B : Buttons.A);
             }
             wait(300);
         }
@@ -150,6 +158,22 @@ namespace GameTests
             choose(3, Buttons.DPadDown, Buttons.A);
             Assert.Equal(Game1.GameState.playingMainGame, Game1.gameState);
             Assert.Equal(Gameplay.GameType.race, Game1.gamePlay.getGameType);
+        }
+
+        [Fact]
+        public void TheRaceIntroWalksOutEachPlayerPastAnEmptySlot()
+        {
+            joinLeaving(1, 0, 1, 2);
+            Assert.Equal(new[] { true, false, true, false }, Game1.players.Select(p => p.active));
+            choose(0, Buttons.DPadDown, Buttons.A);
+            waitFor(() => get<int>(Game1.gamePlay, "introState") >= 5);
+            // Each has walked out of the door and stands nearer its own spawn X than the door.
+            float door = Game1.blockEngine.prisonDoor.rect.Center.X;
+            foreach (int i in new[] { 0, 2 })
+            {
+                float x = Game1.players[i].getPosition.X, spawn = Game1.gamePlay.playerSpawnVect[i].X;
+                Assert.True(Math.Abs(x - spawn) < Math.Abs(x - door));
+            }
         }
 
         [Fact]
