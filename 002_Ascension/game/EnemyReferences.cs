@@ -26,7 +26,7 @@ namespace Ascension
         NONE = ID.empty
     }
 
-    // The names Enemies.3.cs gives the actor codes and state numbers. The bow skeleton has no
+    // The names Enemies.CombatAndCollisions.cs gives the actor codes and state numbers. The bow skeleton has no
     // actor code, so it takes the unused 10.
     public enum SkelEnemies
     {
