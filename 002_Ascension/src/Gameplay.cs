@@ -116,7 +116,7 @@ namespace Ascension
         /// Direction of the last zoom phase, true when zooming out (zoom decreasing). The easing
         /// branches use it to know which sign zoomMod was applied with.
         /// </summary>
-        bool zoomIn = false;
+        bool zoomingOut = false;
 
         //hud
         Texture2D hudBorder;
@@ -327,7 +327,7 @@ namespace Ascension
             gameType = GameType;
             // numberPlayers is only recounted here. Replay and the tower camera divisions rely on
             // this count.
-            getnumberPlayers();
+            countNumberPlayers();
             Game1.gameState = Game1.GameState.playingMainGame;
             resetGameParameters();
             arenaType = ArenaType;
@@ -368,16 +368,16 @@ namespace Ascension
         /// </summary>
         private void setUpChest()
         {
-            bool b=false;
+            bool anyChestContent=false;
             for (int i = 0; i < Game1.chestContents.Length; i++)
             {
                 if (Game1.chestContents[i])
                 {
-                    b = true;
+                    anyChestContent = true;
                     break;
                 }
             }
-            if (Game1.chestFrequency == 0||!b)
+            if (Game1.chestFrequency == 0||!anyChestContent)
             {
                 lockChest = true;
             }
@@ -391,7 +391,7 @@ namespace Ascension
         /// Counts active slots. Inactive slots in between still count as gaps for the index-based
         /// loops elsewhere.
         /// </summary>
-        private void getnumberPlayers()
+        private void countNumberPlayers()
         {
             numberPlayers = 0;
             for (int i = 0; i < Game1.players.Length; i++)
@@ -608,16 +608,16 @@ namespace Ascension
                 // and the round restarts with index -1. Two or more survivors leave the round
                 // running.
                 case (GameType.race):
-                    int noDeadPlayers=0,indexOfLastPlayer=-1;
+                    int noLivingPlayers=0,indexOfLastPlayer=-1;
                     for (int i = 0; i < Game1.players.Length; i++)
                     {
                         if (Game1.players[i].active && !Game1.players[i].isDead)
                         {
-                            noDeadPlayers++;
+                            noLivingPlayers++;
                             indexOfLastPlayer = i;
                         }
                     }
-                    if (noDeadPlayers == 1)
+                    if (noLivingPlayers == 1)
                     {
                         if (Game1.players[indexOfLastPlayer].addRacePoint())
                         {
@@ -627,7 +627,7 @@ namespace Ascension
                         }
                         else setUpRacePointScored(indexOfLastPlayer);
                     }
-                    else if (noDeadPlayers < 1)
+                    else if (noLivingPlayers < 1)
                         setUpRacePointScored(indexOfLastPlayer);
 
                     return false;
@@ -891,7 +891,7 @@ namespace Ascension
             // The X spread is checked first, so a wide X spread takes precedence over Y.
             if (distance.X > Game1.camera.cameraArea.Width * .5f)
             {
-                zoomIn = true;
+                zoomingOut = true;
                 // Accelerated zoom-out only runs down to 0.5. Below that, it only eases or creeps
                 // down to the 0.35 floor.
                 if (Game1.camera.getZoom > 0.5f)
@@ -919,16 +919,16 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
                 else if (Game1.camera.getZoom > 0.35f)
                 {
-                    Game1.camera.getZoom -= zoomIn ? zoomIncrement : -zoomIncrement;
+                    Game1.camera.getZoom -= zoomingOut ? zoomIncrement : -zoomIncrement;
                 }
             }
             else if (distance.Y > Game1.camera.cameraArea.Height * .5f)
             {
-                zoomIn = true;
+                zoomingOut = true;
                 if (Game1.camera.getZoom > 0.5f)
                 {
                     maxZoomIncrement = Game1.camera.getZoom / 100;
@@ -949,17 +949,17 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
                 else if (Game1.camera.getZoom > 0.35f)
                 {
-                    Game1.camera.getZoom -= zoomIn ? zoomIncrement : -zoomIncrement;
+                    Game1.camera.getZoom -= zoomingOut ? zoomIncrement : -zoomIncrement;
                 }
             }
             else if (distance.X < Game1.camera.cameraArea.Width * .33f
                 && distance.Y < Game1.camera.cameraArea.Height * .33f)
             {
-                zoomIn = false;
+                zoomingOut = false;
                 if (Game1.camera.getZoom < 0.75f)
                 {
                     maxZoomIncrement = Game1.camera.getZoom / 100;
@@ -970,11 +970,11 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
                 else if (Game1.camera.getZoom < 1)
                 {
-                    Game1.camera.getZoom -= zoomIn ? zoomIncrement : -zoomIncrement;
+                    Game1.camera.getZoom -= zoomingOut ? zoomIncrement : -zoomIncrement;
                 }
             }
             else
@@ -983,7 +983,7 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
             }
             // Saved for the next frame's steady-versus-widening test.
@@ -999,7 +999,7 @@ namespace Ascension
             float maxZoomIncrement;
             if (distance.X > Game1.camera.cameraArea.Width * .5f)
             {
-                zoomIn = true;
+                zoomingOut = true;
                 if (Game1.camera.getZoom > 0.45f)
                 {
                     maxZoomIncrement = Game1.camera.getZoom / 100;
@@ -1020,16 +1020,16 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
                 else if (Game1.camera.getZoom > 0.35f)
                 {
-                    Game1.camera.getZoom -= zoomIn ? zoomIncrement : -zoomIncrement;
+                    Game1.camera.getZoom -= zoomingOut ? zoomIncrement : -zoomIncrement;
                 }
             }
             else if (distance.Y > Game1.camera.cameraArea.Height * .5f)
             {
-                zoomIn = true;
+                zoomingOut = true;
                 if (Game1.camera.getZoom > 0.45f)
                 {
                     maxZoomIncrement = Game1.camera.getZoom / 100;
@@ -1050,17 +1050,17 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
                 else if (Game1.camera.getZoom > 0.35f)
                 {
-                    Game1.camera.getZoom -= zoomIn ? zoomIncrement : -zoomIncrement;
+                    Game1.camera.getZoom -= zoomingOut ? zoomIncrement : -zoomIncrement;
                 }
             }
             else if (distance.X < Game1.camera.cameraArea.Width * .33f
                 && distance.Y < Game1.camera.cameraArea.Height * .33f)
             {
-                zoomIn = false;
+                zoomingOut = false;
                 if (Game1.camera.getZoom < 0.5f)
                 {
                     maxZoomIncrement = Game1.camera.getZoom / 100;
@@ -1071,11 +1071,11 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
                 else if (Game1.camera.getZoom < 0.6f)
                 {
-                    Game1.camera.getZoom -= zoomIn ? zoomIncrement : -zoomIncrement;
+                    Game1.camera.getZoom -= zoomingOut ? zoomIncrement : -zoomIncrement;
                 }
             }
             else
@@ -1084,7 +1084,7 @@ namespace Ascension
                 {
                     zoomMod += zoomMod < 0 ? zoomIncrement : -zoomIncrement;
                     if (Math.Abs(zoomMod) <= zoomIncrement) zoomMod = 0f;
-                    Game1.camera.getZoom -= zoomIn ? zoomMod : -zoomMod;
+                    Game1.camera.getZoom -= zoomingOut ? zoomMod : -zoomMod;
                 }
             }
             oldDistance = distance;
