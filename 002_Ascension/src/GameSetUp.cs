@@ -607,10 +607,10 @@ namespace Ascension
         Texture2D gameType1PBorder;
         Vector2 gameType1PPos;
         /// <summary>
-        /// The name says 1P, but this velocity is shared by every single-panel menu on this screen.
-        /// Only one such panel moves at a time, and each reset sets it back to 0.
+        /// Shared by every single-panel menu on this screen. Only one such panel moves at a time,
+        /// and each reset sets it back to 0.
         /// </summary>
-        float gameTypeP1Vel = 0;
+        float panelVelocity = 0;
         StandardMenuScreen gameType1POptions;
         int gameType1PState = 0;
 
@@ -628,7 +628,7 @@ namespace Ascension
             gameType1PState = 0;
             gameType1PPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (gameType1PBorder.Bounds.Width * .5f);
             gameType1PPos.Y = -gameType1PBorder.Height;
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
         }
 
         void enterGameType1P()
@@ -648,7 +648,7 @@ namespace Ascension
             switch (gameType1PState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref gameType1PPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref gameType1PPos, ref panelVelocity, 0))
                     {
                         gameType1PState = 1;
                     }
@@ -684,14 +684,14 @@ namespace Ascension
                     }
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref gameType1PPos, ref gameTypeP1Vel, -gameType1PBorder.Height))
+                    if (updateYUp(gameTime, ref gameType1PPos, ref panelVelocity, -gameType1PBorder.Height))
                     {
                         enterGameSetUp();
                     }
                     gameType1POptions.updateAllStringPositions(new Vector2(gameType1PPos.X + gameType1PBorder.Width / 2, gameType1PPos.Y + (gameType1PBorder.Height * .6125f)));
                     break;
                 case 3:
-                    if (updateYUp(gameTime, ref gameType1PPos, ref gameTypeP1Vel, -gameType1PBorder.Height))
+                    if (updateYUp(gameTime, ref gameType1PPos, ref panelVelocity, -gameType1PBorder.Height))
                     {
                         // The choice is acted on only after the panel has fully risen, so the next
                         // screen never overlaps it.
@@ -761,7 +761,7 @@ namespace Ascension
             gameTypeMultiState = 0;
             gameTypeMultiPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (gameTypeMultiBorder.Bounds.Width * .5f);
             gameTypeMultiPos.Y = -gameTypeMultiBorder.Height;
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
         }
 
         void enterGameTypeMulti()
@@ -775,7 +775,7 @@ namespace Ascension
             switch (gameTypeMultiState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref gameTypeMultiPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref gameTypeMultiPos, ref panelVelocity, 0))
                     {
                         gameTypeMultiState = 1;
                     }
@@ -804,14 +804,14 @@ namespace Ascension
                     }
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref gameTypeMultiPos, ref gameTypeP1Vel, -gameTypeMultiBorder.Height))
+                    if (updateYUp(gameTime, ref gameTypeMultiPos, ref panelVelocity, -gameTypeMultiBorder.Height))
                     {
                         enterGameSetUp();
                     }
                     gameTypeMultiOptions.updateAllStringPositions(new Vector2(gameTypeMultiPos.X + gameTypeMultiBorder.Width / 2, gameTypeMultiPos.Y + (gameTypeMultiBorder.Height * .6125f)));
                     break;
                 case 3:
-                    if (updateYUp(gameTime, ref gameTypeMultiPos, ref gameTypeP1Vel, -gameTypeMultiBorder.Height))
+                    if (updateYUp(gameTime, ref gameTypeMultiPos, ref panelVelocity, -gameTypeMultiBorder.Height))
                     {
                         switch (gameTypeMultiOptions.getSelection)
                         {
@@ -905,7 +905,7 @@ namespace Ascension
             arenaSelectionState = 0;
             arenaSelectionPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (arenaSelectionBorder.Bounds.Width * .5f);
             arenaSelectionPos.Y = -arenaSelectionBorder.Height;
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
         }
 
         void enterArenaSelection()
@@ -919,7 +919,7 @@ namespace Ascension
             switch (arenaSelectionState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref arenaSelectionPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref arenaSelectionPos, ref panelVelocity, 0))
                     {
                         arenaSelectionState = 1;
                     }
@@ -960,7 +960,7 @@ namespace Ascension
                     }
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref arenaSelectionPos, ref gameTypeP1Vel, -arenaSelectionBorder.Height))
+                    if (updateYUp(gameTime, ref arenaSelectionPos, ref panelVelocity, -arenaSelectionBorder.Height))
                     {
                         if (countPlayers() > 1)
                         {
@@ -974,7 +974,7 @@ namespace Ascension
                     arenaSelectionOptions.updateAllStringPositions(new Vector2(arenaSelectionPos.X + arenaSelectionBorder.Width / 2, arenaSelectionPos.Y + (arenaSelectionBorder.Height * .6125f)));
                     break;
                 case 3:
-                    if (updateYUp(gameTime, ref arenaSelectionPos, ref gameTypeP1Vel, -arenaSelectionBorder.Height))
+                    if (updateYUp(gameTime, ref arenaSelectionPos, ref panelVelocity, -arenaSelectionBorder.Height))
                     {
                         // The game type is read from whichever game-type menu matches the player
                         // count. Its selection is kept because that menu is reset only when
@@ -1150,7 +1150,7 @@ namespace Ascension
             ascensionModeSelectionState = 0;
             // Only Y is reset here. X keeps the value set at load.
             ascensionModeSelectionPos.Y = -ascensionModeSelectionBorder.Height;
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
         }
 
         void enterAscensionModeSelection()
@@ -1164,7 +1164,7 @@ namespace Ascension
             switch (ascensionModeSelectionState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref ascensionModeSelectionPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref ascensionModeSelectionPos, ref panelVelocity, 0))
                     {
                         ascensionModeSelectionState = 1;
                     }
@@ -1194,7 +1194,7 @@ namespace Ascension
                     }
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref ascensionModeSelectionPos, ref gameTypeP1Vel, -ascensionModeSelectionBorder.Height))
+                    if (updateYUp(gameTime, ref ascensionModeSelectionPos, ref panelVelocity, -ascensionModeSelectionBorder.Height))
                     {
                         if (countPlayers() > 1)
                         {
@@ -1208,7 +1208,7 @@ namespace Ascension
                     ascensionModeSelectionOptions.updateAllStringPositions(new Vector2(ascensionModeSelectionPos.X + ascensionModeSelectionBorder.Width / 2, ascensionModeSelectionPos.Y + (ascensionModeSelectionBorder.Height * .6775f)));
                     break;
                 case 3:
-                    if (updateYUp(gameTime, ref ascensionModeSelectionPos, ref gameTypeP1Vel, -ascensionModeSelectionBorder.Height))
+                    if (updateYUp(gameTime, ref ascensionModeSelectionPos, ref panelVelocity, -ascensionModeSelectionBorder.Height))
                     {
                         // 0 is challenge. Any other selection is random.
                         if (ascensionModeSelectionOptions.getSelection == 0)
@@ -1267,7 +1267,7 @@ namespace Ascension
            mainSettingsState = 0;
            mainSettingsPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (mainSettingsBorder.Bounds.Width * .5f);
            mainSettingsPos.Y = -mainSettingsBorder.Height;
-           gameTypeP1Vel = 0;
+           panelVelocity = 0;
            // Settings start as unchanged on entry, so leaving without any edits skips the save.
            settingsChanged = false;
         }
@@ -1288,7 +1288,7 @@ namespace Ascension
             mainSettingsState = 0;
             mainSettingsPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (mainSettingsBorder.Bounds.Width * .5f);
             mainSettingsPos.Y = -mainSettingsBorder.Height;
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
             state = 4;
         }
 
@@ -1297,7 +1297,7 @@ namespace Ascension
            switch (mainSettingsState)
            {
                case 0:
-                   if (updateYDown(gameTime, ref mainSettingsPos, ref gameTypeP1Vel, 0))
+                   if (updateYDown(gameTime, ref mainSettingsPos, ref panelVelocity, 0))
                    {
                         mainSettingsState = 1;
                    }
@@ -1330,7 +1330,7 @@ namespace Ascension
                    mainSettingsOptions.updateAllStringPositions(getMainSettingsStringVect());
                    break;
                case 2:
-                   if (updateYUp(gameTime, ref mainSettingsPos, ref gameTypeP1Vel, -mainSettingsBorder.Height))
+                   if (updateYUp(gameTime, ref mainSettingsPos, ref panelVelocity, -mainSettingsBorder.Height))
                    {
                         if (countPlayers() > 1)
                         {
@@ -1344,7 +1344,7 @@ namespace Ascension
                    mainSettingsOptions.updateAllStringPositions(getMainSettingsStringVect());
                    break;
                case 3:
-                   if (updateYUp(gameTime, ref mainSettingsPos, ref gameTypeP1Vel, -mainSettingsBorder.Height))
+                   if (updateYUp(gameTime, ref mainSettingsPos, ref panelVelocity, -mainSettingsBorder.Height))
                    {
                        // The sub-page opens only after the main panel has left the screen.
                        switch(mainSettingsOptions.getSelection)
@@ -1438,7 +1438,7 @@ namespace Ascension
             chestSettingsPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (chestSettingsBorder.Bounds.Width * .5f);
             chestSettingsPos.Y = -chestSettingsBorder.Height;
             updateChestSettingMarkersPos();
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
 
         }
 
@@ -1453,7 +1453,7 @@ namespace Ascension
             switch (chestSettingsState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref chestSettingsPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref chestSettingsPos, ref panelVelocity, 0))
                     {
                         chestSettingsState = 1;
                     }
@@ -1506,7 +1506,7 @@ namespace Ascension
                     updateChestSettingMarkersPos();
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref chestSettingsPos, ref gameTypeP1Vel, -chestSettingsBorder.Height))
+                    if (updateYUp(gameTime, ref chestSettingsPos, ref panelVelocity, -chestSettingsBorder.Height))
                     {
                         returnToMainSettings();
                     }
@@ -1598,7 +1598,7 @@ namespace Ascension
             battleSettingsPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (battleSettingsBorder.Bounds.Width * .5f);
             battleSettingsPos.Y = -battleSettingsBorder.Height;
             updateBattleSettingsSelectionVects();
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
         }
 
         void enterBattleSettings()
@@ -1612,7 +1612,7 @@ namespace Ascension
             switch (battleSettingsState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref battleSettingsPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref battleSettingsPos, ref panelVelocity, 0))
                     {
                         battleSettingsState = 1;
                     }
@@ -1647,7 +1647,7 @@ namespace Ascension
                     }
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref battleSettingsPos, ref gameTypeP1Vel, -battleSettingsBorder.Height))
+                    if (updateYUp(gameTime, ref battleSettingsPos, ref panelVelocity, -battleSettingsBorder.Height))
                     {
                         returnToMainSettings();
                     }
@@ -1846,7 +1846,7 @@ namespace Ascension
             hordeSettingsPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (hordeSettingsBorder.Bounds.Width * .5f);
             hordeSettingsPos.Y = -hordeSettingsBorder.Height;
             updateHordeSettingsSelectionVects();
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
         }
 
         void enterHordeSettings()
@@ -1860,7 +1860,7 @@ namespace Ascension
             switch (hordeSettingsState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref hordeSettingsPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref hordeSettingsPos, ref panelVelocity, 0))
                     {
                         hordeSettingsState = 1;
                     }
@@ -1895,7 +1895,7 @@ namespace Ascension
                     }
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref hordeSettingsPos, ref gameTypeP1Vel, -hordeSettingsBorder.Height))
+                    if (updateYUp(gameTime, ref hordeSettingsPos, ref panelVelocity, -hordeSettingsBorder.Height))
                     {
                         returnToMainSettings();
                     }
@@ -2102,7 +2102,7 @@ namespace Ascension
             otherSettingsPos.X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - (otherSettingsBorder.Bounds.Width * .5f);
             otherSettingsPos.Y = -otherSettingsBorder.Height;
             updateOtherSettingsSelectionVects();
-            gameTypeP1Vel = 0;
+            panelVelocity = 0;
         }
 
         void enterOtherSettings()
@@ -2116,7 +2116,7 @@ namespace Ascension
             switch (otherSettingsState)
             {
                 case 0:
-                    if (updateYDown(gameTime, ref otherSettingsPos, ref gameTypeP1Vel, 0))
+                    if (updateYDown(gameTime, ref otherSettingsPos, ref panelVelocity, 0))
                     {
                         otherSettingsState = 1;
                     }
@@ -2151,7 +2151,7 @@ namespace Ascension
                     }
                     break;
                 case 2:
-                    if (updateYUp(gameTime, ref otherSettingsPos, ref gameTypeP1Vel, -otherSettingsBorder.Height))
+                    if (updateYUp(gameTime, ref otherSettingsPos, ref panelVelocity, -otherSettingsBorder.Height))
                     {
                         returnToMainSettings();
                     }
