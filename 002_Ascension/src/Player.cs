@@ -697,7 +697,7 @@ namespace Ascension
         Vector2 aimAssistAll(Vector2 aim)
         {
             int correctPlayerIndex = multiplayerIndex;
-            float correctAnimation = maxAimAssistAngle;
+            float closestAngle = maxAimAssistAngle;
 
             float aimAngle = Helper.VectorToAngle(new Vector2(aim.X, aim.Y));
             for (int i = 0; i < Game1.players.Length; i++)
@@ -718,9 +718,9 @@ namespace Ascension
                     // A target wins only if it lies closer in angle than anything found so far.
                     // The starting limit is maxAimAssistAngle, a quarter of pi or 45°, so targets
                     // outside that cone never bend the shot.
-                    if (Math.Abs(checkAngle) < Math.Abs(correctAnimation))
+                    if (Math.Abs(checkAngle) < Math.Abs(closestAngle))
                     {
-                        correctAnimation = checkAngle;
+                        closestAngle = checkAngle;
                         correctPlayerIndex = i;
                     }
                 }
@@ -751,9 +751,9 @@ namespace Ascension
                     if (checkAngle > Math.PI)
                         checkAngle -= MathHelper.TwoPi;
 
-                    if (Math.Abs(checkAngle) < Math.Abs(correctAnimation))
+                    if (Math.Abs(checkAngle) < Math.Abs(closestAngle))
                     {
-                        correctAnimation = checkAngle;
+                        closestAngle = checkAngle;
                         correctPlayerIndex = i;
                     }
                 }
@@ -772,7 +772,7 @@ namespace Ascension
         Vector2 aimAssistPlayer(Vector2 aim)
         {
             int correctPlayerIndex = multiplayerIndex;
-            float correctAnimation = maxAimAssistAngle;
+            float closestAngle = maxAimAssistAngle;
 
             float aimAngle = Helper.VectorToAngle(new Vector2(aim.X, aim.Y));
             for (int i = 0; i < Game1.players.Length; i++)
@@ -787,9 +787,9 @@ namespace Ascension
                     if (checkAngle > Math.PI)
                         checkAngle -= MathHelper.TwoPi;
 
-                    if (Math.Abs(checkAngle) < Math.Abs(correctAnimation))
+                    if (Math.Abs(checkAngle) < Math.Abs(closestAngle))
                     {
-                        correctAnimation = checkAngle;
+                        closestAngle = checkAngle;
                         correctPlayerIndex = i;
                     }
                 }
@@ -807,8 +807,8 @@ namespace Ascension
         }
         Vector2 aimAssistEnemy(Vector2 aim)
         {
-            int correctPlayerIndex = -1;
-            float correctAnimation = maxAimAssistAngle;
+            int closestEnemyIndex = -1;
+            float closestAngle = maxAimAssistAngle;
 
             float aimAngle = Helper.VectorToAngle(new Vector2(aim.X, aim.Y));
 
@@ -825,18 +825,18 @@ namespace Ascension
                     if (checkAngle > Math.PI)
                         checkAngle -= MathHelper.TwoPi;
 
-                    if (Math.Abs(checkAngle) < Math.Abs(correctAnimation))
+                    if (Math.Abs(checkAngle) < Math.Abs(closestAngle))
                     {
-                        correctAnimation = checkAngle;
-                        correctPlayerIndex = i;
+                        closestAngle = checkAngle;
+                        closestEnemyIndex = i;
                     }
                 }
             }
-            if (correctPlayerIndex >= 0)
+            if (closestEnemyIndex >= 0)
             {
                 aim = new Vector2(
-                        Game1.enemyEngine.enemies[correctPlayerIndex].getCollisionRect.Center.X - centre.X,
-                        Game1.enemyEngine.enemies[correctPlayerIndex].getCollisionRect.Center.Y - centre.Y);
+                        Game1.enemyEngine.enemies[closestEnemyIndex].getCollisionRect.Center.X - centre.X,
+                        Game1.enemyEngine.enemies[closestEnemyIndex].getCollisionRect.Center.Y - centre.Y);
                 if (aim != Vector2.Zero)
                     aim.Normalize();
             }
