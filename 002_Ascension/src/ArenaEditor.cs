@@ -926,8 +926,7 @@ namespace Ascension
         }
         /// <summary>
         /// Moves the ghost block to the cursor and picks its texture from the surrounding cells.
-        /// Cells off the grid count as empty (0). The value passed as downLeft is read from the
-        /// cell directly below.
+        /// Cells off the grid count as empty (0).
         /// </summary>
         private void updateCurrentBlock()
         {
@@ -935,10 +934,10 @@ namespace Ascension
             int upLeft = ( currentBlockX > 0 && currentBlockY > 0 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX - 1, currentBlockY - 1].reference : 0;
             int up = ( currentBlockY > 0 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY - 1].reference : 0;
             int upRight = ( currentBlockX < Game1.blockEngine.getXDimension - 1 && currentBlockY > 0 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX + 1, currentBlockY - 1].reference : 0;
-            int downLeft = ( currentBlockY < Game1.blockEngine.getYDimension - 1 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY + 1].reference : 0;
+            int down = ( currentBlockY < Game1.blockEngine.getYDimension - 1 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY + 1].reference : 0;
             int left = ( currentBlockX > 0 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX - 1, currentBlockY].reference : 0;
             int right = ( currentBlockX < Game1.blockEngine.getXDimension - 1 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX + 1, currentBlockY].reference : 0;
-            currentBlock.setForegroundTexture( upLeft, up, upRight, downLeft, left, right );
+            currentBlock.setForegroundTexture( upLeft, up, upRight, down, left, right );
         }
         /// <summary>
         /// Block references 10 and 101 to 104 may appear only once per arena. Placing one clears
