@@ -724,9 +724,9 @@ namespace Ascension
         /// Sets alpha and copies it into R, G and B, giving a premultiplied greyscale tint.
         /// setColor(0) makes the sprite fully transparent.
         /// </summary>
-        void setColor(byte index)
+        void setColor(byte alpha)
         {
-            color.A = index;
+            color.A = alpha;
             colorToAlpha();
         }
 
