@@ -84,7 +84,7 @@ namespace Ascension
             attackRange.Y = collisionRect.Height * 0.5f;
             // The spear box is 30% of the bounding width wide and half the collision height tall.
             attackRect = new Rectangle(collisionRect.X, collisionRect.Y, (int)((float)boundingRect.Width * 0.3f),
-                                  (int)((float)(collisionRect.Height / 2)));
+                                  collisionRect.Height / 2);
             // The box is placed just ahead of the facing side: right of the collision box when
             // unflipped, and left of it when flipped.
             attackRect.X = flip == SpriteEffects.None ? collisionRect.Right : collisionRect.X - attackRect.Width;
@@ -719,7 +719,7 @@ namespace Ascension
             attackRange.X = 450f;
             attackRange.Y = collisionRect.Height * 0.5f;
             attackRect = new Rectangle(collisionRect.X, collisionRect.Y, (int)((float)boundingRect.Width * 0.3f),
-                                  (int)((float)(collisionRect.Height / 2)));
+                                  collisionRect.Height / 2);
             attackRect.X = flip == SpriteEffects.None ? collisionRect.Right : collisionRect.X - attackRect.Width;
             // Centre it vertically.
             attackRect.Y = collisionRect.Center.Y - attackRect.Height / 2;
@@ -972,7 +972,7 @@ namespace Ascension
             // collision height.
             attackRange.Y = boundingRect.Height;
             attackRect = new Rectangle(collisionRect.X, collisionRect.Y, (int)((float)boundingRect.Width * 0.2f),
-                                  (int)((float)(collisionRect.Height / 2)));
+                                  collisionRect.Height / 2);
             attackRect.X = flip == SpriteEffects.None ? collisionRect.Right : collisionRect.X - attackRect.Width;
             // The axe box starts at the collision centre line rather than being centred on it, so
             // it covers the lower half of the body.
