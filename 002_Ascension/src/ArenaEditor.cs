@@ -394,8 +394,7 @@ namespace Ascension
             {
                 Game1.displayDisc();
                 Game1.accessingStorage = true;
-                Thread t1 = new Thread( new ThreadStart( Game1.storage.DoSaveLevelEditor ) );
-                t1.Start();
+                new Thread( new ThreadStart( Game1.storage.DoSaveLevelEditor ) ).Start();
             }
         }
         #endregion

@@ -345,8 +345,7 @@ namespace Ascension
         /// </summary>
         protected void loadTextures()
         {
-            Thread th = Thread.CurrentThread;
-            th.SetProcessorAffinity(new int[] { 3 });
+            Thread.CurrentThread.SetProcessorAffinity(new int[] { 3 });
 
             Background.loadContent(Content);
             gameSetUp = new GameSetUp(Content);
