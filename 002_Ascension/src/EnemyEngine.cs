@@ -159,7 +159,7 @@ namespace Ascension
             addWave = true;
             newWaveState = 0;
             //boss wave
-            if (wave % 5 == 0)
+            if (wave % bossWave == 0)
             {
                 waveType = 5;
                 numberEnemies = (wave / 5);
@@ -456,7 +456,7 @@ namespace Ascension
                     if(timer <= 0)
                     {
                         //check if this is a boss wave
-                        if(wave % 5 == 0)
+                        if(wave % bossWave == 0)
                         {
                             // For example, wave 10 shows "BOSS 2".
                             Game1.gamePlay.setUpAnnouncement("BOSS " + (wave / 5)); 
@@ -587,7 +587,7 @@ namespace Ascension
                     if(timer <= 0)
                     {
                         //check if this is a boss wave
-                        if(wave % 5 == 0)
+                        if(wave % bossWave == 0)
                         {
                             Game1.gamePlay.setUpAnnouncement("BOSS " + (wave / 5)); 
                             newWaveState = 2;
