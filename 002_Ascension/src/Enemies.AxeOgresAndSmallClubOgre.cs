@@ -118,8 +118,8 @@ namespace Ascension
                         // Two projectiles of type 19 are thrown from the collision centre, one
                         // along pos2 and one along -pos2, so both sides are covered whichever way
                         // the ogre faces.
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), pos2);
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), -pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), -pos2);
                         timer = 1000;
                         state = 7;
                     }
@@ -285,8 +285,8 @@ namespace Ascension
                     checkOutOfBounds(gameTime);
                     if (axeOgreAttack.updateOnce(gameTime))
                     {
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), pos2);
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), -pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), -pos2);
                         timer = 1000;
                         state = 7;
                     }
@@ -447,8 +447,8 @@ namespace Ascension
                 (1 - collisionScaleY) / 2), (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
             // This uses integer division by 128 plus a margin of 2. An 80-pixel box gives 0 + 2 =
             // 2 blocks.
-            blocksRight = collisionRect.Width / 128 + 2;
-            blocksDown = collisionRect.Height / 128 + 2;
+            blocksRight = collisionRect.Width / Gameplay.BLOCKWIDTH + 2;
+            blocksDown = collisionRect.Height / Gameplay.BLOCKWIDTH + 2;
             state = 0;
             acceleration = new Vector2(0.01f, 0.01f);
             movementMax.X = 5;
@@ -614,7 +614,7 @@ namespace Ascension
                                 distance.X = Game1.players[i].centre.X - collisionRect.Center.X;
                                 distance.Y = Game1.players[i].centre.Y - collisionRect.Center.Y;
                                 distance.Normalize();
-                                Game1.enemyEngine.addProjectileEnemy(20, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), distance);
+                                Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeLarge, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), distance);
                             }
                         }
                         timer = 1000;
@@ -691,8 +691,8 @@ namespace Ascension
             collisionScaleY = 0.66f;
             collisionRect = new Rectangle((int)(pos1.X + boundingRect.Width * (1 - collisionScaleX) / 2), (int)(pos1.Y + boundingRect.Height *
                 (1 - collisionScaleY) / 2), (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
-            blocksRight = collisionRect.Width / 128 + 2;
-            blocksDown = collisionRect.Height / 128 + 2;
+            blocksRight = collisionRect.Width / Gameplay.BLOCKWIDTH + 2;
+            blocksDown = collisionRect.Height / Gameplay.BLOCKWIDTH + 2;
             state = 0;
             // The set-attack-parameters call and the assignment below both overwrite this. The
             // last write wins, so behaviourState ends as 2.

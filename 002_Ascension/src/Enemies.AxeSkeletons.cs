@@ -37,8 +37,8 @@ namespace Ascension
             collisionRect = new Rectangle((int)(pos1.X + boundingRect.Width * ((1 - collisionScaleX) / 2)), (int)(pos1.Y + boundingRect.Height * ((1 - collisionScaleY) / 2)), (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
             // Integer division by 128, plus 2. A 40 px wide collision box gives 0 + 2 = 2, and any
             // box up to 127 px wide still gives 2.
-            blocksRight = collisionRect.Width / 128 + 2;
-            blocksDown = collisionRect.Height / 128 + 2;
+            blocksRight = collisionRect.Width / Gameplay.BLOCKWIDTH + 2;
+            blocksDown = collisionRect.Height / Gameplay.BLOCKWIDTH + 2;
             state = 0;
             // The call to setAxeSkeletonSmallAttackParameters further down overwrites this with a
             // random style. The large skeleton's parameter method does not, so it stays at 0.
@@ -267,7 +267,7 @@ namespace Ascension
                     {
                         // The axe starts at the body centre and is given pos2, the current walk
                         // direction, rather than the direction to the player.
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
                         // The skeleton pauses for 1000 ms after the throw, then walks for a fresh
                         // 5000 ms window.
                         timer = 1000f;
@@ -479,7 +479,7 @@ namespace Ascension
                     checkOutOfBounds(gameTime);
                     if (axeSkelAttack.updateOnce(gameTime))
                     {
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
                         timer = 1000f;
                         state = 7;
                     }
@@ -683,7 +683,7 @@ namespace Ascension
                     checkOutOfBounds(gameTime);
                     if (axeSkelAttack.updateOnce(gameTime))
                     {
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
                         timer = 1000f;
                         state = 7;
                     }
@@ -842,8 +842,8 @@ namespace Ascension
             collisionScaleX = 0.4f;
             collisionScaleY = 0.66f;
             collisionRect = new Rectangle((int)(pos1.X + boundingRect.Width * ((1 - collisionScaleX) / 2)), (int)(pos1.Y + boundingRect.Height * ((1 - collisionScaleY) / 2)), (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
-            blocksRight = collisionRect.Width / 128 + 2;
-            blocksDown = collisionRect.Height / 128 + 2;
+            blocksRight = collisionRect.Width / Gameplay.BLOCKWIDTH + 2;
+            blocksDown = collisionRect.Height / Gameplay.BLOCKWIDTH + 2;
             state = 0;
             behaviourState = 0;
             acceleration = new Vector2(0.01f, 0.01f);
@@ -1028,7 +1028,7 @@ namespace Ascension
                     {
                         // Spawns projectile type 20 instead of the small skeleton's 19, so the
                         // boss throws a different axe.
-                        Game1.enemyEngine.addProjectileEnemy(20, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeLarge, index, new Vector2((float)collisionRect.Center.X, (float)collisionRect.Center.Y), pos2);
                         timer = 1000f;
                         state = 7;
                     }
@@ -1106,16 +1106,16 @@ namespace Ascension
         {
             if (health > 0)
             {
-                // Only reference 12 reacts by going back to walking with timer at 5000. Reference
-                // 16 and every other value leave state and timer untouched.
+                // Only the large axe skeleton reacts, by going back to walking with timer at 5000.
+                // The large axe ogre and every other value leave state and timer untouched.
                 switch (reference)
                 {
-                    case 12: // small axe skeleton 1
+                    case ID.axeSkeletonLarge:
                         state = 3;
                         timer = 5000;
                         break;
 
-                    case 16: // Large Axe Skeleton 1
+                    case ID.axeOgreLarge:
                         break;
                 }
             }

@@ -246,7 +246,7 @@ namespace Ascension
             collisionScaleX = 0.6f; collisionScaleY = 0.6f;
             switch (reference)
             {
-                case 9: //THROWING SWORD PLAYER
+                case ID.throwingSword: //THROWING SWORD PLAYER
                     pos1.X = Position.X - throwingSword.Width * collisionScaleX; pos1.Y = Position.Y - throwingSword.Height * collisionScaleY;
                     origin.X = throwingSword.Width / 2; origin.Y = throwingSword.Height / 2;
                     boundingRect = new Rectangle((int)pos1.X, (int)pos1.Y, throwingSword.Width, throwingSword.Height);
@@ -256,10 +256,10 @@ namespace Ascension
                         (int)(throwingSword.Width * collisionScaleX), (int)(throwingSword.Height * collisionScaleY));
                     // This is the number of 128-pixel blocks to scan for collisions, with a margin
                     // of 2, or 1 for the arrow.
-                    blocksRight = throwingSword.Width / 128 + 2; blocksDown = throwingSword.Height / 128 + 2;
+                    blocksRight = throwingSword.Width / Gameplay.BLOCKWIDTH + 2; blocksDown = throwingSword.Height / Gameplay.BLOCKWIDTH + 2;
                     flip = SpriteEffects.None; meleeDamage = 5;
                     break;
-                case 10: //THROWING AXE PLAYER
+                case ID.throwingAxe: //THROWING AXE PLAYER
                     pos1.X = Position.X - throwingAxe.Width * collisionScaleX; pos1.Y = Position.Y - throwingAxe.Height * collisionScaleY;
                     origin.X = throwingAxe.Width / 2; origin.Y = throwingAxe.Height / 2;
                     boundingRect = new Rectangle((int)pos1.X, (int)pos1.Y, throwingAxe.Width, throwingAxe.Height);
@@ -277,11 +277,11 @@ namespace Ascension
                         rotationSpeed = -0.3f;
                         flip = SpriteEffects.None;
                     }
-                    blocksRight = throwingAxe.Width / 128 + 2;
-                    blocksDown = throwingAxe.Height / 128 + 2; meleeDamage = 5;
+                    blocksRight = throwingAxe.Width / Gameplay.BLOCKWIDTH + 2;
+                    blocksDown = throwingAxe.Height / Gameplay.BLOCKWIDTH + 2; meleeDamage = 5;
                     break;
 
-                case 29:  //ARROW FOR PLAYER NOT ENEMY
+                case ID.arrow:  //ARROW FOR PLAYER NOT ENEMY
                     pos1.X = Position.X - arrow.Width * collisionScaleX; pos1.Y = Position.Y - arrow.Height * collisionScaleY;
                     origin.X = arrow.Width / 2; origin.Y = arrow.Height / 2;
                     boundingRect = new Rectangle((int)pos1.X, (int)pos1.Y, arrow.Width, arrow.Height);
@@ -289,12 +289,12 @@ namespace Ascension
                         (int)(pos1.X + arrow.Width * (1f - collisionScaleX) / 2),
                         (int)(pos1.Y + arrow.Height * ((1f - collisionScaleY) / 2)),
                         (int)(arrow.Width * collisionScaleX), (int)(arrow.Height * collisionScaleY));
-                    blocksRight = arrow.Width / 128 + 1; blocksDown = arrow.Height / 128 + 1;
+                    blocksRight = arrow.Width / Gameplay.BLOCKWIDTH + 1; blocksDown = arrow.Height / Gameplay.BLOCKWIDTH + 1;
                     flip = SpriteEffects.None; meleeDamage = 5;
                     rotation = (float)Math.Atan2(pos2.X, -pos2.Y);
                     break;
 
-                case 30:  //BOLT FOR PLAYER NOT ENEMY
+                case ID.bolt:  //BOLT FOR PLAYER NOT ENEMY
                     pos1.X = Position.X - bolt.frameWidth * collisionScaleX; pos1.Y = Position.Y - bolt.frameHeight * collisionScaleY;
                     origin.X = bolt.getOrigin.X; origin.Y = bolt.getOrigin.Y;
                     boundingRect = new Rectangle((int)pos1.X, (int)pos1.Y, bolt.frameWidth, bolt.frameHeight);
@@ -302,7 +302,7 @@ namespace Ascension
                         (int)(pos1.X + boundingRect.Width * (1f - collisionScaleX) / 2),
                         (int)(pos1.Y + boundingRect.Height * ((1f - collisionScaleY) / 2)),
                         (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
-                    blocksRight = boundingRect.Width / 128 + 2; blocksDown = boundingRect.Height / 128 + 2;
+                    blocksRight = boundingRect.Width / Gameplay.BLOCKWIDTH + 2; blocksDown = boundingRect.Height / Gameplay.BLOCKWIDTH + 2;
                     flip = SpriteEffects.None; meleeDamage = 5;
                     rotation = (float)Math.Atan2(pos2.X, -pos2.Y);
                     // ownerIndex is a random value from 0 to 3 and is passed to playBoltSpark.
@@ -336,7 +336,7 @@ namespace Ascension
             collisionScaleX = 0.6f; collisionScaleY = 0.6f;
             switch (reference)
             {
-                case 19://THROWING AXE ENEMY SMALL
+                case ID.enemyThrowingAxeSmall://THROWING AXE ENEMY SMALL
                     pos1.X = Position.X - throwingAxe.Width * collisionScaleX; pos1.Y = Position.Y - throwingAxe.Height * collisionScaleY;
                     origin.X = throwingAxe.Width / 2; origin.Y = throwingAxe.Height / 2;
                     boundingRect = new Rectangle((int)pos1.X, (int)pos1.Y, throwingAxe.Width, throwingAxe.Height);
@@ -355,15 +355,15 @@ namespace Ascension
                         flip = SpriteEffects.None;
                     }
                     // Enemy projectiles use a block-scan margin of 1 instead of 2.
-                    blocksRight = throwingAxe.Width / 128 + 1;
-                    blocksDown = throwingAxe.Height / 128 + 1; 
+                    blocksRight = throwingAxe.Width / Gameplay.BLOCKWIDTH + 1;
+                    blocksDown = throwingAxe.Height / Gameplay.BLOCKWIDTH + 1; 
                     meleeDamage = 1;
                     pos1 += pos2 * collisionRect.Width; //Projectiles updated after Player so must be moved now to ensure projectile is from correct spot.
                     // The small axe has no grace state. Its timer is a 60-second lifetime before
                     // it drops.
                     timer = 60000;
                     break;
-                case 20://THROWING AXE ENEMY LARGE
+                case ID.enemyThrowingAxeLarge://THROWING AXE ENEMY LARGE
                     pos1.X = Position.X - throwingAxeLarge.Width * collisionScaleX; pos1.Y = Position.Y - throwingAxeLarge.Height * collisionScaleY;
                     origin.X = throwingAxeLarge.Width / 2; origin.Y = throwingAxeLarge.Height / 2;
                     boundingRect = new Rectangle((int)pos1.X, (int)pos1.Y, throwingAxeLarge.Width, throwingAxeLarge.Height);
@@ -381,13 +381,13 @@ namespace Ascension
                         rotationSpeed = -0.3f;
                         flip = SpriteEffects.None;
                     }
-                    blocksRight = boundingRect.Width / 128 + 1;
-                    blocksDown = boundingRect.Height / 128 + 1;
+                    blocksRight = boundingRect.Width / Gameplay.BLOCKWIDTH + 1;
+                    blocksDown = boundingRect.Height / Gameplay.BLOCKWIDTH + 1;
                     meleeDamage = 1;
                     pos1 += pos2 * collisionRect.Width; //Projectiles updated after Player so must be moved now to ensure projectile is from correct spot.
                     break;
 
-                case 24: //ARROW ENEMY
+                case ID.enemyArrow: //ARROW ENEMY
                     // The arrow is centred on Position with no forward offset. Instead it slides
                     // out over distance.X updates in updateEnemyArrow.
                     pos1.X = Position.X - arrow.Width * 0.5f; pos1.Y = Position.Y - arrow.Height * 0.5f;
@@ -399,13 +399,13 @@ namespace Ascension
                     // degrees), not along the exact direction.
                     if (pos2.X > 0) rotation = 1.57f;
                     else rotation = -1.57f;
-                    blocksRight = boundingRect.Width / 128 + 1; blocksDown = boundingRect.Height / 128 + 1; meleeDamage = 1;
+                    blocksRight = boundingRect.Width / Gameplay.BLOCKWIDTH + 1; blocksDown = boundingRect.Height / Gameplay.BLOCKWIDTH + 1; meleeDamage = 1;
                     // The arrow slides 1 pixel per update for three quarters of its width while
                     // aiming. For example, a 40-pixel-wide arrow takes 30 updates.
                     distance.X = boundingRect.Width * 0.75f;
                     break;
 
-                case 28://BOULDER ENEMY
+                case ID.boulder://BOULDER ENEMY
                     scale = 1f;
                     origin.X = boulder.Width / 2; origin.Y = boulder.Height / 2;
                     // Scale is 1, so this centres the boulder on Position.
@@ -416,8 +416,8 @@ namespace Ascension
                         (int)(pos1.Y + boundingRect.Height * ((1f - collisionScaleY) / 2f)),
                         (int)(boundingRect.Width * collisionScaleX),
                         (int)(boundingRect.Height * collisionScaleY));
-                    blocksRight = boundingRect.Width / 128 + 1;
-                    blocksDown = boundingRect.Height / 128 + 1; meleeDamage = 1;
+                    blocksRight = boundingRect.Width / Gameplay.BLOCKWIDTH + 1;
+                    blocksDown = boundingRect.Height / Gameplay.BLOCKWIDTH + 1; meleeDamage = 1;
                     distance.X = boundingRect.Width * 0.75f;
                     acceleration = new Vector2(0.01f, 0.01f); movementMax.X = 10f;
                     // Horizontal speed is 10 in the direction of pos2.X, and vertical movement is
@@ -749,16 +749,16 @@ namespace Ascension
         {
             switch (reference) //ANGLE ROTATION
             {
-                case 29: //ARROW
+                case ID.arrow: //ARROW
                     rotation = (float)Math.Atan2(pos2.X, -pos2.Y);
                     break;
-                case 30://BOLT
+                case ID.bolt://BOLT
                     rotation = (float)Math.Atan2(pos2.X, -pos2.Y);
                     break;
-                case 10://THROWING AXE
+                case ID.throwingAxe://THROWING AXE
                     rotation = (float)Math.Atan2(pos2.X, -pos2.Y) + 0.79f;
                     break;
-                case 9://THROWING SWORD
+                case ID.throwingSword://THROWING SWORD
                     rotation = (float)Math.Atan2(pos2.X, -pos2.Y) + 0.79f;
                     break;
             }

@@ -1138,8 +1138,8 @@ namespace Ascension
 
             // Blocks are 128 pixels. This is the grid cell under pos1, relative to block [0, 0];
             // it can be negative or past the edge, which the bounds test below filters.
-            int startX = (int)((pos1.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / 128);
-            int startY = (int)((pos1.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / 128);
+            int startX = (int)((pos1.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / Gameplay.BLOCKWIDTH);
+            int startY = (int)((pos1.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / Gameplay.BLOCKWIDTH);
 
             // Scans blocksRight + 1 by blocksDown + 1 cells from the start cell, inclusive.
             for (int i = 0; i <= blocksRight; i++)
@@ -1202,8 +1202,8 @@ namespace Ascension
             updateRects();
             actualCollisionDistance = Vector2.Zero;
 
-            int startX = (int)((pos1.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / 128);
-            int startY = (int)((pos1.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / 128);
+            int startX = (int)((pos1.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / Gameplay.BLOCKWIDTH);
+            int startY = (int)((pos1.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / Gameplay.BLOCKWIDTH);
 
             for (int i = 0; i <= blocksRight; i++)
             {

@@ -209,12 +209,12 @@ namespace Ascension
             // Counts the 128-pixel blocks the collision rect covers, plus one. The check below
             // makes 2 the minimum. For example, a width of 60 gives 60 / 128 + 1 = 1, which is
             // raised to 2.
-            blocksRight = (collisionRect.Width / 128) + 1;
+            blocksRight = (collisionRect.Width / Gameplay.BLOCKWIDTH) + 1;
             if (blocksRight <= 1)
             {
                 blocksRight ++;
             }
-            blocksDown = (collisionRect.Height / 128) + 1;
+            blocksDown = (collisionRect.Height / Gameplay.BLOCKWIDTH) + 1;
             if (blocksDown <= 1)
             {
                 blocksDown ++;
@@ -778,7 +778,7 @@ namespace Ascension
                             {
                                 // Each spawned enemy is created at the centre of the collision
                                 // rect. Enemy id 6 is used for every spawn.
-                                Game1.enemyEngine.add(6, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
+                                Game1.enemyEngine.add(ID.greenBlobSmall, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
                             }
                             marker = 0;
                             timer = 1000;
@@ -924,7 +924,7 @@ namespace Ascension
                         {
                             for (int i = 0; i < marker; i++)
                             {
-                                Game1.enemyEngine.add(6, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
+                                Game1.enemyEngine.add(ID.greenBlobSmall, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
                             }
                             marker = 0;
                             timer = 1000;
@@ -1092,12 +1092,12 @@ namespace Ascension
 
             // Adds 2 rather than 1, so the result is always at least 2. For example, a width of 30
             // gives 30 / 128 + 2 = 2.
-            blocksRight = (collisionRect.Width / 128) + 2;
+            blocksRight = (collisionRect.Width / Gameplay.BLOCKWIDTH) + 2;
             if (blocksRight <= 1)
             {
                 blocksRight++;
             }
-            blocksDown = (collisionRect.Height / 128) + 2;
+            blocksDown = (collisionRect.Height / Gameplay.BLOCKWIDTH) + 2;
             if (blocksDown <= 1)
             {
                 blocksDown++;

@@ -739,8 +739,8 @@ namespace Ascension
 
             // This counts the 128-pixel tiles spanned, plus a margin of two. A box 102 pixels wide
             // gives 0 + 2 = 2 blocks.
-            blocksRight = (collisionRect.Width / 128) + 2;
-            blocksDown = (collisionRect.Height / 128) + 2;
+            blocksRight = (collisionRect.Width / Gameplay.BLOCKWIDTH) + 2;
+            blocksDown = (collisionRect.Height / Gameplay.BLOCKWIDTH) + 2;
 
             state = 0;
             behaviourState = 0;
@@ -1130,14 +1130,14 @@ namespace Ascension
                         {
                             // Projectiles spawn at the dispenser's centre and carry its index as
                             // their owner.
-                            Game1.enemyEngine.addProjectileEnemy(24, index, pos1, new Vector2(-1.0f, 0.0f));
+                            Game1.enemyEngine.addProjectileEnemy(ID.enemyArrow, index, pos1, new Vector2(-1.0f, 0.0f));
 
                             break;
                         }
 
                     case 1:
                         {
-                            Game1.enemyEngine.addProjectileEnemy(24, index, pos1, new Vector2(1.0f, 0.0f));
+                            Game1.enemyEngine.addProjectileEnemy(ID.enemyArrow, index, pos1, new Vector2(1.0f, 0.0f));
 
                             break;
                         }
@@ -1174,14 +1174,14 @@ namespace Ascension
                 {
                     case 0:
                         {
-                            Game1.enemyEngine.addProjectileEnemy(28, index, pos1, new Vector2(-1.0f, 0.0f));
+                            Game1.enemyEngine.addProjectileEnemy(ID.boulder, index, pos1, new Vector2(-1.0f, 0.0f));
 
                             break;
                         }
 
                     case 1:
                         {
-                            Game1.enemyEngine.addProjectileEnemy(28, index, pos1, new Vector2(1.0f, 0.0f));
+                            Game1.enemyEngine.addProjectileEnemy(ID.boulder, index, pos1, new Vector2(1.0f, 0.0f));
 
                             break;
                         }

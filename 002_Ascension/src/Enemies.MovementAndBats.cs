@@ -185,7 +185,7 @@ namespace Ascension
                         active = false;
 
                         // a lost chest must not keep the chest locked
-                        if (reference == 2)
+                        if (reference == ID.chest)
                         {
                             Game1.gamePlay.lockChest = false;
                         }
@@ -693,7 +693,7 @@ namespace Ascension
                                 {
                                     // Blocks with reference 99 never count as ceilings, though
                                     // they still block movement.
-                                    if (Game1.blockEngine.foregroundBlocks[arrayCoords[0, 0] + i, arrayCoords[0, 1] + j].reference != 99)
+                                    if (Game1.blockEngine.foregroundBlocks[arrayCoords[0, 0] + i, arrayCoords[0, 1] + j].reference != ID.invisibleWall)
                                     {
                                         isOnCeiling = true;
                                     }

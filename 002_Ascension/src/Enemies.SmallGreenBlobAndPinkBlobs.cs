@@ -208,8 +208,8 @@ namespace Ascension
                 (int)(boundingRect.Width * collisionScaleX),
                 (int)(boundingRect.Height * collisionScaleY));
             // Integer division by 128 plus two. A 120-wide rect gives 0 + 2 = 2.
-            blocksRight = collisionRect.Width / 128 + 2;
-            blocksDown = collisionRect.Height / 128 + 2;
+            blocksRight = collisionRect.Width / Gameplay.BLOCKWIDTH + 2;
+            blocksDown = collisionRect.Height / Gameplay.BLOCKWIDTH + 2;
 
             acceleration = new Vector2(0.01f, 0.01f);
             movementMax.X = 20;
@@ -906,7 +906,7 @@ namespace Ascension
                                 // The small blob is spawned at the centre of the large blob's
                                 // collision rect. reallocatePinkBlobSmall centres its sprite on
                                 // that point.
-                                Game1.enemyEngine.add(8, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
+                                Game1.enemyEngine.add(ID.pinkBlobSmall, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
                                 squelchLargeBlob(3);
                                 state = 2;
                                 // The next rest lasts 5000 to 9999.
@@ -1078,7 +1078,7 @@ namespace Ascension
                         {
                             if (isOnCeiling)                         //spawn smallblob on ceiling)
                             {
-                                Game1.enemyEngine.add(8, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
+                                Game1.enemyEngine.add(ID.pinkBlobSmall, new Vector2(collisionRect.Center.X, collisionRect.Center.Y));
                                 squelchLargeBlob(3);
                                 state = 2;
                                 // Unlike behaviour 4, a spawn on the ceiling is always followed by
@@ -1284,8 +1284,8 @@ namespace Ascension
                 (int)(boundingRect.Height * collisionScaleY));
             // Small blobs always come out as 2 here unless the collision rect is at least 128
             // wide.
-            blocksRight = collisionRect.Width / 128 + 2;
-            blocksDown = collisionRect.Height / 128 + 2;
+            blocksRight = collisionRect.Width / Gameplay.BLOCKWIDTH + 2;
+            blocksDown = collisionRect.Height / Gameplay.BLOCKWIDTH + 2;
 
             acceleration = new Vector2(0.01f, 0.01f);
             movementMax.X = 15;

@@ -43,8 +43,8 @@ namespace Ascension
             collisionRect = new Rectangle((int)(pos1.X + boundingRect.Width * ((1 - collisionScaleX) / 2)), (int)(pos1.Y + boundingRect.Height * ((1 - collisionScaleY) / 2)), (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
             // Integer division by 128 gives how many whole 128-pixel blocks the box spans, plus 2
             // so the blocks at each edge are also checked. A 25-pixel width gives 0 + 2 = 2.
-            blocksRight = (collisionRect.Width / 128) + 2;
-            blocksDown = (collisionRect.Height / 128) + 2;
+            blocksRight = (collisionRect.Width / Gameplay.BLOCKWIDTH) + 2;
+            blocksDown = (collisionRect.Height / Gameplay.BLOCKWIDTH) + 2;
 
             state = 0;
             // setSpearSkeletonSmallAttackParameters overwrites this value with a random behaviour
@@ -683,8 +683,8 @@ namespace Ascension
             collisionScaleX = 0.25f;
             collisionScaleY = 0.66f;
             collisionRect = new Rectangle((int)(pos1.X + boundingRect.Width * ((1 - collisionScaleX) / 2)), (int)(pos1.Y + boundingRect.Height * ((1 - collisionScaleY) / 2)), (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
-            blocksRight = (collisionRect.Width / 128) + 2;
-            blocksDown = (collisionRect.Height / 128) + 2;
+            blocksRight = (collisionRect.Width / Gameplay.BLOCKWIDTH) + 2;
+            blocksDown = (collisionRect.Height / Gameplay.BLOCKWIDTH) + 2;
 
             state = 0;
             behaviourState = 0;
@@ -945,8 +945,8 @@ namespace Ascension
             collisionScaleX = 0.4f;
             collisionScaleY = 0.66f;
             collisionRect = new Rectangle((int)(pos1.X + boundingRect.Width * ((1 - collisionScaleX) / 2)), (int)(pos1.Y + boundingRect.Height * ((1 - collisionScaleY) / 2)), (int)(boundingRect.Width * collisionScaleX), (int)(boundingRect.Height * collisionScaleY));
-            blocksRight = (collisionRect.Width / 128) + 2;
-            blocksDown = (collisionRect.Height / 128) + 2;
+            blocksRight = (collisionRect.Width / Gameplay.BLOCKWIDTH) + 2;
+            blocksDown = (collisionRect.Height / Gameplay.BLOCKWIDTH) + 2;
 
             state = 0;
 
@@ -1125,10 +1125,10 @@ namespace Ascension
                     if (axeOgreAttack.updateOnce(gameTime))
                     {
                         // shoot projectiles in two directions
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), pos2 );
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), pos2 );
                         // Two projectiles of kind 19 leave the collision centre in opposite
                         // directions, so a player on either side is threatened.
-                        Game1.enemyEngine.addProjectileEnemy(19, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), -pos2 );
+                        Game1.enemyEngine.addProjectileEnemy(ID.enemyThrowingAxeSmall, index, new Vector2(collisionRect.Center.X, collisionRect.Center.Y), -pos2 );
 
                         timer = 1000;
                         // After throwing, the ogre holds still for 1000 ms in state 7, then walks

@@ -407,39 +407,39 @@ namespace Ascension
 
             switch (reference)
             {
-                // Codes 0 and 1 are both saws. The starting state picks the axis: 2 starts moving
-                // left and 0 starts moving up.
-                case 0: reallocateSaw(Position); state = 2; break;      // default to horizontal pattern
-                case 1: reallocateSaw(Position); state = 0; break;      // default to vertical pattern
+                // Both saw codes are saws. The starting state picks the axis: 2 starts moving left
+                // and 0 starts moving up.
+                case ID.sawBladeHorizontal: reallocateSaw(Position); state = 2; break;      // default to horizontal pattern
+                case ID.sawBladeVertical: reallocateSaw(Position); state = 0; break;      // default to vertical pattern
 
-                // Code 2 does nothing here. Chests are set up through reallocateChest.
-                case 2: break;
+                // The chest code does nothing here. Chests are set up through reallocateChest.
+                case ID.chest: break;
                     
-                case 3: reallocateBat(Position); break;
-                case 4: reallocateEyeBat(Position); break;
-                case 5: reallocateGreenBlobLarge(Position); break;
-                case 6: reallocateGreenBlobSmall(Position); break;
-                case 7: reallocatePinkBlobLarge(Position); break;
-                case 8: reallocatePinkBlobSmall(Position); break;
+                case ID.bat: reallocateBat(Position); break;
+                case ID.eyeBat: reallocateEyeBat(Position); break;
+                case ID.greenBlobLarge: reallocateGreenBlobLarge(Position); break;
+                case ID.greenBlobSmall: reallocateGreenBlobSmall(Position); break;
+                case ID.pinkBlobLarge: reallocatePinkBlobLarge(Position); break;
+                case ID.pinkBlobSmall: reallocatePinkBlobSmall(Position); break;
 
-                case 11: reallocateAxeSkeletonSmall(Position); break;
-                case 12: reallocateAxeSkeletonLarge(Position); break;
-                case 13: reallocateSpearSkeletonSmall(Position); break;
-                case 14: reallocateSpearSkeletonLarge(Position); break;
-                case 15: reallocateAxeOgreSmall(Position); break;
-                case 16: reallocateAxeOgreLarge(Position); break;
-                case 17: reallocateClubOgreSmall(Position); break;
-                case 18: reallocateClubOgreLarge(Position); break;
+                case ID.axeSkeletonSmall: reallocateAxeSkeletonSmall(Position); break;
+                case ID.axeSkeletonLarge: reallocateAxeSkeletonLarge(Position); break;
+                case ID.spearSkeletonSmall: reallocateSpearSkeletonSmall(Position); break;
+                case ID.spearSkeletonLarge: reallocateSpearSkeletonLarge(Position); break;
+                case ID.axeOgreSmall: reallocateAxeOgreSmall(Position); break;
+                case ID.axeOgreLarge: reallocateAxeOgreLarge(Position); break;
+                case ID.clubOgreSmall: reallocateClubOgreSmall(Position); break;
+                case ID.clubOgreLarge: reallocateClubOgreLarge(Position); break;
 
-                case 21: reallocateArrowDispenser(Position); break;
-                // Codes 22 and 23 become dispenser code 21, and 26 and 27 become 25. The starting
-                // state is set after the dispenser setup so that it is not overwritten.
-                case 22: reference = 21; reallocateArrowDispenser(Position); state = 0; break;
-                case 23: reference = 21; reallocateArrowDispenser(Position); state = 1; break;
+                case ID.arrowDispenser: reallocateArrowDispenser(Position); break;
+                // The side codes become the plain dispenser code. The starting state is set after
+                // the dispenser setup so that it is not overwritten.
+                case ID.arrowDispenserLeft: reference = ID.arrowDispenser; reallocateArrowDispenser(Position); state = 0; break;
+                case ID.arrowDispenserRight: reference = ID.arrowDispenser; reallocateArrowDispenser(Position); state = 1; break;
 
-                case 25: reallocateBoulderDispenser(Position); break;
-                case 26: reference = 25; reallocateBoulderDispenser(Position); state = 0; break;
-                case 27: reference = 25; reallocateBoulderDispenser(Position); state = 1; break;
+                case ID.boulderDispenser: reallocateBoulderDispenser(Position); break;
+                case ID.boulderDispenserLeft: reference = ID.boulderDispenser; reallocateBoulderDispenser(Position); state = 0; break;
+                case ID.boulderDispenserRight: reference = ID.boulderDispenser; reallocateBoulderDispenser(Position); state = 1; break;
             }
 
             baseDamage = 1;
@@ -456,45 +456,45 @@ namespace Ascension
             switch (reference)
             {
                 // ********** Static enemies
-                case 0: updateSaw(gameTime); break;
-                case 1: updateSaw(gameTime); break;
+                case ID.sawBladeHorizontal: updateSaw(gameTime); break;
+                case ID.sawBladeVertical: updateSaw(gameTime); break;
 
-                case 2: updateChest(gameTime); break;
+                case ID.chest: updateChest(gameTime); break;
 
-                case 9: updateThrowingSword(gameTime); break;
-                case 10: updateThrowingAxe(gameTime); break;
+                case ID.throwingSword: updateThrowingSword(gameTime); break;
+                case ID.throwingAxe: updateThrowingAxe(gameTime); break;
 
-                case 29: updatePlayerArrow(gameTime); break;
+                case ID.arrow: updatePlayerArrow(gameTime); break;
 
-                case 30: updateBolt(gameTime); break;
+                case ID.bolt: updateBolt(gameTime); break;
 
-                case 19: updateEnemyThrowingAxeSmall(gameTime); break;
-                case 20: updateEnemyThrowingAxeLarge(gameTime); break;
-                case 24: updateEnemyArrow(gameTime); break;
-                case 28: updateBoulder(gameTime); break;
+                case ID.enemyThrowingAxeSmall: updateEnemyThrowingAxeSmall(gameTime); break;
+                case ID.enemyThrowingAxeLarge: updateEnemyThrowingAxeLarge(gameTime); break;
+                case ID.enemyArrow: updateEnemyArrow(gameTime); break;
+                case ID.boulder: updateBoulder(gameTime); break;
 
                 // ********** Flying Enemies
-                case 3: updateBat(gameTime); break;
-                case 4: updateEyeBat(gameTime); break;
-                case 5: updateGreenBlobLarge(gameTime); break;
-                case 6: updateGreenBlobSmall(gameTime); break;
-                case 7: updatePinkBlobLarge(gameTime); break;
-                case 8: updatePinkBlobSmall(gameTime); break;
+                case ID.bat: updateBat(gameTime); break;
+                case ID.eyeBat: updateEyeBat(gameTime); break;
+                case ID.greenBlobLarge: updateGreenBlobLarge(gameTime); break;
+                case ID.greenBlobSmall: updateGreenBlobSmall(gameTime); break;
+                case ID.pinkBlobLarge: updatePinkBlobLarge(gameTime); break;
+                case ID.pinkBlobSmall: updatePinkBlobSmall(gameTime); break;
 
                 // ********** Ground Enemies
-                case 11: updateAxeSkeletonMain(gameTime); break;
-                case 12: updateAxeSkeletonLarge(gameTime); break;
-                case 13: updateSpearSkeletonMain(gameTime); break;
-                case 14: updateSpearSkeletonBoss(gameTime); break;
-                case 15: updateAxeOgreMain(gameTime); break;
-                case 16: updateAxeOgreLarge(gameTime); break;
-                case 17: updateClubOgreMain(gameTime); break;
-                case 18: updateClubOgreLarge(gameTime); break;
+                case ID.axeSkeletonSmall: updateAxeSkeletonMain(gameTime); break;
+                case ID.axeSkeletonLarge: updateAxeSkeletonLarge(gameTime); break;
+                case ID.spearSkeletonSmall: updateSpearSkeletonMain(gameTime); break;
+                case ID.spearSkeletonLarge: updateSpearSkeletonBoss(gameTime); break;
+                case ID.axeOgreSmall: updateAxeOgreMain(gameTime); break;
+                case ID.axeOgreLarge: updateAxeOgreLarge(gameTime); break;
+                case ID.clubOgreSmall: updateClubOgreMain(gameTime); break;
+                case ID.clubOgreLarge: updateClubOgreLarge(gameTime); break;
 
                 // ********** Static
 
-                case 21: updateArrowDispenser(gameTime); break;
-                case 25: updateBoulderDispenser(gameTime); break;
+                case ID.arrowDispenser: updateArrowDispenser(gameTime); break;
+                case ID.boulderDispenser: updateBoulderDispenser(gameTime); break;
             }
         }
 
@@ -519,40 +519,40 @@ namespace Ascension
             switch (reference)
             {
                 // ********** Static enemies
-                case 0: drawSaw(sb); break;
-                case 1: drawSaw(sb); break;
+                case ID.sawBladeHorizontal: drawSaw(sb); break;
+                case ID.sawBladeVertical: drawSaw(sb); break;
 
-                case 2: drawChest(sb); break;
+                case ID.chest: drawChest(sb); break;
 
-                case 9: drawThrowingSword(sb); break;
-                case 10: drawThrowingAxe(sb); break;
+                case ID.throwingSword: drawThrowingSword(sb); break;
+                case ID.throwingAxe: drawThrowingAxe(sb); break;
 
-                case 29: drawArrow(sb); break;
+                case ID.arrow: drawArrow(sb); break;
 
-                case 30: drawBolt(sb); break;
+                case ID.bolt: drawBolt(sb); break;
 
-                case 19: drawThrowingAxe(sb); break;
-                case 20: drawThrowingAxeLarge(sb); break;
-                case 24: drawArrow(sb); break;
-                case 28: drawBoulder(sb); break;
+                case ID.enemyThrowingAxeSmall: drawThrowingAxe(sb); break;
+                case ID.enemyThrowingAxeLarge: drawThrowingAxeLarge(sb); break;
+                case ID.enemyArrow: drawArrow(sb); break;
+                case ID.boulder: drawBoulder(sb); break;
 
                 // ********** Flying Enemies
-                case 3: drawBat(sb); break;
-                case 4: drawEyeBat(sb); break;
-                case 5: drawGreenBlob(sb); break;
-                case 6: drawGreenBlob(sb); break;
-                case 7: drawPinkBlob(sb); break;
-                case 8: drawPinkBlob(sb); break;
+                case ID.bat: drawBat(sb); break;
+                case ID.eyeBat: drawEyeBat(sb); break;
+                case ID.greenBlobLarge: drawGreenBlob(sb); break;
+                case ID.greenBlobSmall: drawGreenBlob(sb); break;
+                case ID.pinkBlobLarge: drawPinkBlob(sb); break;
+                case ID.pinkBlobSmall: drawPinkBlob(sb); break;
 
                 // ********** Ground Enemies
-                case 11: drawAxeSkeleton(sb); break;
-                case 12: drawAxeSkeleton(sb); break;
-                case 13: drawSpearSkeleton(sb); break;
-                case 14: drawSpearSkeleton(sb); break;
-                case 15: drawAxeOgre(sb); break;
-                case 16: drawAxeOgre(sb); break;
-                case 17: drawClubOgre(sb); break;
-                case 18: drawClubOgre(sb); break;
+                case ID.axeSkeletonSmall: drawAxeSkeleton(sb); break;
+                case ID.axeSkeletonLarge: drawAxeSkeleton(sb); break;
+                case ID.spearSkeletonSmall: drawSpearSkeleton(sb); break;
+                case ID.spearSkeletonLarge: drawSpearSkeleton(sb); break;
+                case ID.axeOgreSmall: drawAxeOgre(sb); break;
+                case ID.axeOgreLarge: drawAxeOgre(sb); break;
+                case ID.clubOgreSmall: drawClubOgre(sb); break;
+                case ID.clubOgreLarge: drawClubOgre(sb); break;
             }
         }
 
@@ -588,8 +588,8 @@ namespace Ascension
         void updateSaw(GameTime gameTime)
         {
             // if on screen
-            int index1 = (int)((pos1.X + origin.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / 128f);
-            int index2 = (int)((pos1.Y + origin.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / 128f);
+            int index1 = (int)((pos1.X + origin.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / Gameplay.BLOCKWIDTH);
+            int index2 = (int)((pos1.Y + origin.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / Gameplay.BLOCKWIDTH);
             
             // Index 0 is excluded on both axes as well as the upper bounds, so a blade over the
             // first row or column is treated as out of range.
@@ -601,7 +601,7 @@ namespace Ascension
                         // Reference 20 is the top stop marker. Once the centre rises within half a
                         // facet height of the block top, the blade turns to state 1 and steps down
                         // straight away, so it does not stay on the marker for another frame.
-                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == 20 && pos1.Y + origin.Y < Game1.blockEngine.foregroundBlocks[index1, index2].pos.Y + (sawFacet.Height * 0.5f))
+                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == ID.verticalSliderTop && pos1.Y + origin.Y < Game1.blockEngine.foregroundBlocks[index1, index2].pos.Y + (sawFacet.Height * 0.5f))
                         {
                             state = 1;
                             pos1.Y += velocity.Y * gameTime.ElapsedGameTime.Milliseconds;
@@ -612,7 +612,7 @@ namespace Ascension
                     case 1:
                         // Reference 22 is the bottom stop marker. The blade turns round when its
                         // centre comes within half a facet height of the block bottom.
-                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == 22 && pos1.Y + origin.Y > Game1.blockEngine.foregroundBlocks[index1, index2].rect.Bottom - (sawFacet.Height * 0.5f))
+                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == ID.verticalSliderBottom && pos1.Y + origin.Y > Game1.blockEngine.foregroundBlocks[index1, index2].rect.Bottom - (sawFacet.Height * 0.5f))
                         {
                             state = 0;
                             pos1.Y -= velocity.Y * gameTime.ElapsedGameTime.Milliseconds;
@@ -624,7 +624,7 @@ namespace Ascension
                     case 2:
                         // Reference 17 is the left stop marker and reference 19 is the right one.
                         // The horizontal states mirror the vertical pair above.
-                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == 17 && pos1.X + origin.X < Game1.blockEngine.foregroundBlocks[index1, index2].pos.X + sawFacet.Width / 2)
+                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == ID.horizontalSliderLeft && pos1.X + origin.X < Game1.blockEngine.foregroundBlocks[index1, index2].pos.X + sawFacet.Width / 2)
                         {
                             state = 3;
                             pos1.X += velocity.X * gameTime.ElapsedGameTime.Milliseconds;
@@ -633,7 +633,7 @@ namespace Ascension
                         break;
 
                     case 3:
-                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == 19 && pos1.X + origin.X > Game1.blockEngine.foregroundBlocks[index1, index2].rect.Right - sawFacet.Width / 2)
+                        if (Game1.blockEngine.foregroundBlocks[index1, index2].reference == ID.horizontalSliderRight && pos1.X + origin.X > Game1.blockEngine.foregroundBlocks[index1, index2].rect.Right - sawFacet.Width / 2)
                         {
                             state = 2;
                             pos1.X -= velocity.X * gameTime.ElapsedGameTime.Milliseconds;
@@ -813,7 +813,7 @@ namespace Ascension
         {
             Game1.gamePlay.lockChest = true;
             isTarget = false;
-            reference = 2;
+            reference = ID.chest;
             active = true;
             chest.reset();
             chestSpawnExplode.reset();
