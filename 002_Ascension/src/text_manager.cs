@@ -88,27 +88,27 @@ namespace Ascension
 
         private void buildBuffer()
         {
-            for (int y = 0; y < 15; y++)
+            for (int col = 0; col < 15; col++)
             {
-                for (int x = 0; x < 26; x++)
+                for (int row = 0; row < 26; row++)
                 {
-                    _buffer[y, x] = new RectangleShape(new Vector2f(16, 16));
-                    _buffer[y, x].Texture = _tex;
-                    _buffer[y, x].TextureRect = _mapper[' '];
-                    // The panel starts at x = 776; cell [y, x] lands at (776 + 16y, 4 + 16x), so
-                    // the first index moves right.
-                    _buffer[y, x].Position = new Vector2f(776 + 16 * y, 4 + 16 * x);
+                    _buffer[col, row] = new RectangleShape(new Vector2f(16, 16));
+                    _buffer[col, row].Texture = _tex;
+                    _buffer[col, row].TextureRect = _mapper[' '];
+                    // The panel starts at x = 776; cell [col, row] lands at (776 + 16col, 4 + 16row),
+                    // so the first index moves right.
+                    _buffer[col, row].Position = new Vector2f(776 + 16 * col, 4 + 16 * row);
                 }
             }
         }
 
         private void buildHealthBuffer()
         {
-            for (int y = 0; y < 15; y++)
+            for (int col = 0; col < 15; col++)
             {
                 // Row 2 switches texture, so writeText on row 2 would cut glyph rects from the
                 // item sheet.
-                _buffer[y, 2].Texture = _health;
+                _buffer[col, 2].Texture = _health;
             }
         }
 
@@ -160,7 +160,7 @@ namespace Ascension
             // Upper-cased because only capitals are in the glyph map.
             text = text.ToUpper();
             char[] temp = text.ToCharArray();
-            int textSize = 0;
+            int index = 0;
             
 
             // Text starting at col runs right along one row; more than 15 minus col characters
@@ -172,13 +172,13 @@ namespace Ascension
                 {
                     // Characters missing from the map fall back to a blank through the
                     // KeyNotFoundException.
-                    _buffer[x, row].TextureRect = _mapper[temp[textSize]];
+                    _buffer[x, row].TextureRect = _mapper[temp[index]];
                 }
                 catch
                 {
                     _buffer[x, row].TextureRect = _mapper[' '];
                 }
-                textSize++;
+                index++;
             }
         }
 
@@ -186,7 +186,7 @@ namespace Ascension
         {
             error = error.ToUpper();
             char[] temp = error.ToCharArray();
-            int textSize = 0;
+            int index = 0;
 
 
             // Always fills all 15 cells of row 20; beyond the message end the index throws and the
@@ -196,13 +196,13 @@ namespace Ascension
                 _buffer[x, 20].FillColor = Color.White;
                 try
                 {
-                    _buffer[x, 20].TextureRect = _mapper[error[textSize]];
+                    _buffer[x, 20].TextureRect = _mapper[error[index]];
                 }
                 catch
                 {
                     _buffer[x, 20].TextureRect = _mapper[' '];
                 }
-                textSize++;
+                index++;
             }
         }
 

@@ -66,12 +66,12 @@ namespace Ascension.enemy
             switch (_behavior)
             {
                 case 0:
-                    float _fistPosX, _fistPosY;
+                    float shoulderX, shoulderY;
                     // While attached, the shoulder is pinned 28 pixels left of the mouth, with no
                     // movement check.
-                    _fistPosX = _mouth._sprite.Position.X - 28;
-                    _fistPosY = _mouth._sprite.Position.Y;
-                    _sprite.Position = new Vector2f(_fistPosX, _fistPosY);
+                    shoulderX = _mouth._sprite.Position.X - 28;
+                    shoulderY = _mouth._sprite.Position.Y;
+                    _sprite.Position = new Vector2f(shoulderX, shoulderY);
                     break;
 
                 case 1:

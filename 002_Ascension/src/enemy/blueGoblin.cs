@@ -170,12 +170,12 @@ namespace Ascension.enemy {
                     case 1:
                         // Roll of 1–99: 1–20 drops a coin, 21–25 spawns a blue-goblin spawner,
                         // 91–99 a heart, otherwise nothing.
-                        int _rand = this._rand.Next(1, 100);
-                        if (_rand <= 20) {
+                        int drop = this._rand.Next(1, 100);
+                        if (drop <= 20) {
                             _engine._manager.getLevel()._collect.Add(new textures.Coin(_engine, new Vector2f(_sprite.Position.X, _sprite.Position.Y)));
-                        } else if (_rand > 90) {
+                        } else if (drop > 90) {
                             _engine._manager.getLevel()._collect.Add(new textures.Heart(_engine, new Vector2f(_sprite.Position.X, _sprite.Position.Y)));
-                        } else if (_rand > 20 && _rand <= 25) {
+                        } else if (drop > 20 && drop <= 25) {
                             _engine._manager.getLevel()._horde.Add(new Spawner(_engine, new Vector2f(_sprite.Position.X, _sprite.Position.Y), 3));
                         }
                         this._engine._manager.getLevel()._horde.Remove(this);

@@ -54,16 +54,16 @@ namespace Ascension.npcs
         {
             float x = _engine._player._sprite.Position.X,
                   y = _engine._player._sprite.Position.Y,
-                  enemyX = _sprite.Position.X,
-                  enemyY = _sprite.Position.Y;
+                  helperX = _sprite.Position.X,
+                  helperY = _sprite.Position.Y;
             Vector2f currentPos = _sprite.Position;
             // Moves diagonally 0.5 px per axis every frame, and never stops, even on top of the
             // player.
-            if (x < enemyX) { enemyX -= 0.5f; }
-            else { enemyX += 0.5f; }
-            if (y < enemyY) { enemyY -= 0.5f; }
-            else { enemyY += 0.5f; }
-            _sprite.Position = new Vector2f(enemyX, enemyY);
+            if (x < helperX) { helperX -= 0.5f; }
+            else { helperX += 0.5f; }
+            if (y < helperY) { helperY -= 0.5f; }
+            else { helperY += 0.5f; }
+            _sprite.Position = new Vector2f(helperX, helperY);
             // Uses the enemy leap test with a null self, so any horde member within 16 px or a
             // blocked tile cancels the step.
             if (!_engine._manager.checkLeap(null, _sprite.Position, true))

@@ -48,8 +48,8 @@ namespace Ascension.textures {
             // On touch the slot is rebuilt because KeyValuePair is immutable, keeping the old
             // count and adding one.
             if (_sprite.GetGlobalBounds().Intersects(_engine._player._sprite.GetGlobalBounds())) {
-                int h = _engine._player._inventory[2].Value;
-                _engine._player._inventory[2] = new KeyValuePair<items.Item, int>(new Key(_engine), (h + 1));
+                int keys = _engine._player._inventory[2].Value;
+                _engine._player._inventory[2] = new KeyValuePair<items.Item, int>(new Key(_engine), (keys + 1));
                 // Return right after removal so nothing else runs on an item no longer in the
                 // level.
                 _engine._manager.getLevel()._collect.Remove(this);

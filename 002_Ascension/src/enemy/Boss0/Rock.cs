@@ -37,10 +37,10 @@ namespace Ascension.enemy.Boss0 {
                     break;
             }
 
-            int rnbrum = _rng.Next(0, 12);
+            int roll = _rng.Next(0, 12);
             // Roughly one rock in twelve targets the player's current position instead of a random
             // spot.
-            if (rnbrum == 7) {
+            if (roll == 7) {
                 _end = new Vector2f(_engine._player._sprite.Position.X, _engine._player._sprite.Position.Y - 7);
                 _shadow = new Shadow(engine, _end, spriteNum);
                 _engine._manager.getLevel()._collect.Add(_shadow);
