@@ -203,19 +203,19 @@ namespace Ascension
             // floor, 3-4 go up, and each returns true without checking the move.
             switch (tile)
             {
-                case (byte)0: //Empty
+                case 0: //Empty
                     _engine.playerFell();
                     return true;
-                case (byte)1:
+                case 1:
                     this.previousLevel();
                     return true;
-                case (byte)2:
+                case 2:
                     this.previousLevel();
                     return true;
-                case (byte)3:
+                case 3:
                     this.nextLevel();
                     return true;
-                case (byte)4:
+                case 4:
                     this.nextLevel();
                     return true;
                 default:
@@ -250,7 +250,7 @@ namespace Ascension
                     // added here as well.
                     switch (tile)
                     {
-                        case (byte)0: //Empty
+                        case 0: //Empty
                             return true;
                         case 1: //Grass
                             return true;
@@ -349,7 +349,7 @@ namespace Ascension
             int tile = _manager[currentLevel]._mainFloorData[index];
             switch (tile)
             {
-                case (byte)0: //Empty
+                case 0: //Empty
                     return false;
                 case 1: //Grass
                     return false;
@@ -421,7 +421,7 @@ namespace Ascension
                 int tile = _manager[currentLevel]._mainFloorData[index];
                 switch (tile)
                 {
-                    case (byte)0: //Empty
+                    case 0: //Empty
                         return false;
                     case 1: //Grass
                         return false;
@@ -480,9 +480,8 @@ namespace Ascension
             y = (y - (y % 16)) / 16;
             int index = Convert.ToInt32((90 * y) + x);
             getLevel()._mainFloorData[index] = tile;
-            Texture text = _engine._texture;
             // 90 by 70 must match the width and height used by the index math above.
-            Map temp = new Map(getLevel()._mainFloorData, new Vector2f(16, 16), 90, 70, text);
+            Map temp = new Map(getLevel()._mainFloorData, new Vector2f(16, 16), 90, 70, _engine._texture);
             getLevel()._mainFloor = temp;
             // Both _mainFloor and slot 0 of the render list are replaced; updating only one would
             // leave the drawn floor stale.
