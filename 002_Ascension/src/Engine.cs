@@ -295,7 +295,7 @@ namespace Ascension {
             // title text shape
             RectangleShape title = new RectangleShape(new Vector2f(512, 144));
             // title screen
-            RectangleShape titleScreen = new RectangleShape(new Vector2f(1024, 576));
+            RectangleShape titleScreen = new RectangleShape(new Vector2f(_width, _height));
             // continue button
             RectangleShape continueButton = new RectangleShape(new Vector2f(256f, 24f));
             // new game button
@@ -553,8 +553,7 @@ namespace Ascension {
             int indexYMax = buffer.GetUpperBound(1);
             for (int indexX = buffer.GetLowerBound(0); indexX <= indexXMax; indexX++) {
                 for (int indexY = buffer.GetLowerBound(1); indexY <= indexYMax; indexY++) {
-                    RectangleShape render = buffer[indexX, indexY];
-                    _win.Draw(render);
+                    _win.Draw(buffer[indexX, indexY]);
                 }
             }
             // render the marker

@@ -249,8 +249,7 @@ namespace Ascension.enemy
                         }
                         else if (drop > 20 && drop <= 25)
                         {
-                            Spawner spawner = new Spawner(_engine, new Vector2f(_sprite.Position.X, _sprite.Position.Y), 0);
-                            _engine._manager.getLevel()._horde.Add(spawner);
+                            _engine._manager.getLevel()._horde.Add(new Spawner(_engine, new Vector2f(_sprite.Position.X, _sprite.Position.Y), 0));
 
                         }
 

@@ -237,8 +237,7 @@ namespace Ascension.enemy.Boss0 {
         public void peek() {
             isPeeking = true;
             // Next(0, 3) gives 0 to 2, a valid index into Peek's three hole positions.
-            byte l = Convert.ToByte(_rng.Next(0, 3));
-            _peek = new Peek(_engine, this, l);
+            _peek = new Peek(_engine, this, Convert.ToByte(_rng.Next(0, 3)));
             _engine._manager.getLevel()._horde.Add(_peek);
         }
 
