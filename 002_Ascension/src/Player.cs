@@ -143,8 +143,8 @@ namespace Ascension
             // The grid search in collisionDetection uses the fourth character's standing frame to
             // size its block scan. It has to be run after that animation loads, and it assumes no
             // skin is larger.
-            blocksRight = (standingP4.frameWidth / 128) + 1;
-            blocksDown = (standingP4.frameHeight / 128) + 1;
+            blocksRight = (standingP4.frameWidth / ID.blockWidthHeight) + 1;
+            blocksDown = (standingP4.frameHeight / ID.blockWidthHeight) + 1;
         }
         public Player(int multiplayerIndex)
         {
@@ -311,7 +311,7 @@ namespace Ascension
                             {
                                 // Each block is 128 pixels, so adding 128 to its top accepts any
                                 // block whose lower edge reaches the visible area.
-                                if (Game1.blockEngine.foregroundBlocks[i, j].pos.Y + 128f >= Game1.camera.cameraArea.Y)
+                                if (Game1.blockEngine.foregroundBlocks[i, j].pos.Y + ID.blockWidthHeight >= Game1.camera.cameraArea.Y)
                                 {
                                     if (Game1.blockEngine.foregroundBlocks[i, j].reference == 0 && Game1.blockEngine.foregroundBlocks[i, j + 1].solid && !Game1.blockEngine.foregroundBlocks[i, j + 1].deadly)
                                     {
@@ -334,7 +334,7 @@ namespace Ascension
                         {
                             for (int i = Game1.blockEngine.getXDimension - 1; i >= 0; i--)
                             {
-                                if (Game1.blockEngine.foregroundBlocks[i, j].pos.Y + 128f >= Game1.camera.cameraArea.Y)
+                                if (Game1.blockEngine.foregroundBlocks[i, j].pos.Y + ID.blockWidthHeight >= Game1.camera.cameraArea.Y)
                                 {
                                     if (Game1.blockEngine.foregroundBlocks[i, j].reference == 0 && Game1.blockEngine.foregroundBlocks[i, j + 1].solid && !Game1.blockEngine.foregroundBlocks[i, j + 1].deadly)
                                     {
@@ -462,12 +462,12 @@ namespace Ascension
                 // most 0.24 acceleration.
                 if ((velocity.X < 0 && Game1.controllingPlayers.current[multiplayerIndex].ThumbSticks.Left.X > 0) || (velocity.X > 0 && Game1.controllingPlayers.current[multiplayerIndex].ThumbSticks.Left.X < 0))
                     velocity.X -= velocity.X > 0 ? drag * gameTime.ElapsedGameTime.Milliseconds : -(drag * gameTime.ElapsedGameTime.Milliseconds);
-                // While crouch-walking, speed builds only below 5 and is capped at crouchingMax.
+                // While crouch-walking, speed builds only below crouchingMax and is capped there.
                 // Entering a crouch at speed bleeds the speed off through drag instead of clamping
                 // it at once.
                 if (animationState == 8)
                 {
-                    if (Math.Abs(velocity.X) < 5)
+                    if (Math.Abs(velocity.X) < crouchingMax)
                     {
                         velocity.X += acceleration.X * Game1.controllingPlayers.current[multiplayerIndex].ThumbSticks.Left.X * gameTime.ElapsedGameTime.Milliseconds;
                         velocity.X = MathHelper.Clamp(velocity.X, -crouchingMax, crouchingMax);
@@ -590,7 +590,7 @@ namespace Ascension
         /// </summary>
         void addProjectile(int projectileRef)
         {
-            if (projectileRef == 30)
+            if (projectileRef == ID.bolt)
             {
                 quadShot(projectileRef);
             }
@@ -605,14 +605,14 @@ namespace Ascension
                     // Firing with the right stick turns the player toward the shot. Firing with
                     // the left stick leaves facing to updateOrientation.
                     flip = Game1.controllingPlayers.current[multiplayerIndex].ThumbSticks.Right.X > 0 ? SpriteEffects.None : SpriteEffects.FlipHorizontally;
-                    if (projectileRef == 29)
+                    if (projectileRef == ID.arrow)
                         triShot(projectileRef);
                 }
                 else if (Game1.controllingPlayers.current[multiplayerIndex].ThumbSticks.Left != Vector2.Zero)
                 {
                     aim = aimAssist(new Vector2(Game1.controllingPlayers.current[multiplayerIndex].ThumbSticks.Left.X, -Game1.controllingPlayers.current[multiplayerIndex].ThumbSticks.Left.Y));
                     Game1.enemyEngine.addProjectilePlayer(projectileRef, multiplayerIndex, centre, aim);
-                    if (projectileRef == 29)
+                    if (projectileRef == ID.arrow)
                         triShot(projectileRef);
                 }
                 else
@@ -621,7 +621,7 @@ namespace Ascension
                     // passing through aim assist.
                     aim = flip == SpriteEffects.None ? aimAssist(new Vector2(1, 0)) : aimAssist(new Vector2(-1, 0));
                     Game1.enemyEngine.addProjectilePlayer(projectileRef, multiplayerIndex, centre, aim);
-                    if (projectileRef == 29)
+                    if (projectileRef == ID.arrow)
                         triShot(projectileRef);
                 }
             }
@@ -2451,8 +2451,8 @@ namespace Ascension
             // This is the grid cell under the sprite's top-left corner. Blocks are 128 pixels
             // square and laid out from foregroundBlocks[0,0]. For example, a position 300 pixels
             // right of the grid origin gives column 2.
-            int k = (int)((position.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / 128f);
-            int j = (int)((position.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / 128f);
+            int k = (int)((position.X - Game1.blockEngine.foregroundBlocks[0, 0].pos.X) / ID.blockWidthHeight);
+            int j = (int)((position.Y - Game1.blockEngine.foregroundBlocks[0, 0].pos.Y) / ID.blockWidthHeight);
             // blocksRight and blocksDown are the sprite size in blocks plus one, and the loops are
             // inclusive. A sprite 200 pixels wide therefore checks columns k to k + 2, covering a
             // sprite that straddles block edges.
@@ -2964,16 +2964,16 @@ namespace Ascension
             switch (projectileRef)
             {
                 case 0:
-                    projectileRef = 9;
+                    projectileRef = ID.throwingSword;
                     break;
                 case 1:
-                    projectileRef = 10;
+                    projectileRef = ID.throwingAxe;
                     break;
                 case 2:
-                    projectileRef = 29;
+                    projectileRef = ID.arrow;
                     break;
                 default:
-                    projectileRef = 30;
+                    projectileRef = ID.bolt;
                     break;
             }
             int count = Game1.battleProjectileCount;
@@ -3013,16 +3013,16 @@ namespace Ascension
             switch (projectileRef)
             {
                 case 0:
-                    projectileRef = 9;
+                    projectileRef = ID.throwingSword;
                     break;
                 case 1:
-                    projectileRef = 10;
+                    projectileRef = ID.throwingAxe;
                     break;
                 case 2:
-                    projectileRef = 29;
+                    projectileRef = ID.arrow;
                     break;
                 default:
-                    projectileRef = 30;
+                    projectileRef = ID.bolt;
                     break;
             }
             int count = Game1.hordeProjectileCount;
@@ -3376,7 +3376,7 @@ namespace Ascension
         {
             for (int i = icons.Length - 1; i >= 0; i--)
             {
-                if (icons[i].active && icons[i].reference == 0)
+                if (icons[i].active && icons[i].reference == ID.heart)
                 {
                     icons[i].explodeToSkull();
                     if (maxHP > 0)
@@ -3390,7 +3390,7 @@ namespace Ascension
             {
                 if (!icons[i].active)
                 {
-                    icons[i].reallocate(1, 0);
+                    icons[i].reallocate(ID.skull, 0);
                     alterRotationMod();
                     if (maxHP > 0)
                         maxHP--;
@@ -3400,7 +3400,7 @@ namespace Ascension
             }
             for (int i = icons.Length - 1; i >= 0; i--)
             {
-                if (icons[i].reference != 1)
+                if (icons[i].reference != ID.skull)
                 {
                     icons[i].explodeToSkull();
                     alterRotationMod();
