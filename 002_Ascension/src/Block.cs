@@ -86,7 +86,7 @@ namespace Ascension
         {
             // The default size is one 128x128 cell. reallocateForeground resets it explicitly,
             // while reallocateBackground changes only the position.
-            rect = new Rectangle(0, 0, 128, 128);
+            rect = new Rectangle(0, 0, blockDimension, blockDimension);
         }
 
         //this function is used to load all content required for the blocks. it is called by the main function from the game class at the start.
@@ -188,8 +188,8 @@ namespace Ascension
             rect.Y = (int)Pos.Y;
             // Width and height are reset on every call. Spikes, doors and platform edge trimming
             // resize rect, and a reused block would otherwise keep the old size.
-            rect.Width = 128;
-            rect.Height = 128;
+            rect.Width = blockDimension;
+            rect.Height = blockDimension;
 
             switch (reference)
             {
@@ -289,7 +289,7 @@ namespace Ascension
                     // The door is centred horizontally and its bottom is aligned with the cell
                     // floor. For example, a 100x120 frame in a cell at (0, 0) lands at (14, 8).
                     pos.X = pos.X + (64 - prisonDoor.frameWidth / 2);
-                    pos.Y = pos.Y + (128 - prisonDoor.frameHeight);
+                    pos.Y = pos.Y + (blockDimension - prisonDoor.frameHeight);
 
                     this.rect.X = (int)pos.X;
                     this.rect.Y = (int)pos.Y;
@@ -343,7 +343,7 @@ namespace Ascension
                     // The upward spike is centred horizontally and sits on the cell floor. Its
                     // rect is shrunk to the texture size, so solidity covers only the spike art.
                     pos.X = pos.X + (64 - source.Width/2);
-                    pos.Y = pos.Y + (128 - source.Height);
+                    pos.Y = pos.Y + (blockDimension - source.Height);
 
                     this.rect.X = (int)pos.X;
                     this.rect.Y = (int)pos.Y;
@@ -423,7 +423,7 @@ namespace Ascension
                     // The left-pointing spike's right edge ends 30 px past the cell's right edge.
                     // For example, with a 60 px texture the offset is 128 - 60 + 30 = 98, so the
                     // spike spans 98 to 158 within the cell.
-                    pos.X = pos.X + (128 - source.Width + 30);
+                    pos.X = pos.X + (blockDimension - source.Width + 30);
                     pos.Y = pos.Y + (64 - source.Height / 2);
 
                     this.rect.X = (int)pos.X;
@@ -448,7 +448,7 @@ namespace Ascension
 
                     // The left guide piece is flush with the cell's right edge so that it joins
                     // the middle piece.
-                    pos.X = pos.X + (128 - source.Width);
+                    pos.X = pos.X + (blockDimension - source.Width);
                     // Horizontal guide pieces are all centred on the same y offset of 83.2 within
                     // the cell, so the left, middle and right pieces line up.
                     pos.Y = pos.Y + (83.2F - source.Height / 2);
@@ -499,7 +499,7 @@ namespace Ascension
                     // guide pieces yields one. The enemy sits at the cell centre x and the guide's
                     // vertical middle. Each call registers a new one, so reallocating the same
                     // cell again adds another.
-                    Game1.enemyEngine.add(0, new Vector2(centre.X, pos.Y + source.Height / 2));
+                    Game1.enemyEngine.add(ID.sawBladeHorizontal, new Vector2(centre.X, pos.Y + source.Height / 2));
                     description = "RIGHT HORIZONTAL SAW GUIDE";
                     break;
 
@@ -512,7 +512,7 @@ namespace Ascension
                     this.source = new Rectangle(0, 0, tex.Width, tex.Height);
 
                     pos.X = pos.X + (64 - source.Width / 2);
-                    pos.Y = pos.Y + (128 - source.Height);
+                    pos.Y = pos.Y + (blockDimension - source.Height);
 
                     this.rect.X = (int)pos.X;
                     this.rect.Y = (int)pos.Y;
@@ -558,7 +558,7 @@ namespace Ascension
 
                     // Only the bottom end of a vertical guide registers an enemy, at the cell
                     // centre, and it does so on each call.
-                    Game1.enemyEngine.add(1, centre);
+                    Game1.enemyEngine.add(ID.sawBladeVertical, centre);
                     description = "BOTTOM VERTICAL SAW GUIDE";
                     break;
 
@@ -655,7 +655,7 @@ namespace Ascension
                     
                     // Each trap cell registers its enemy at the cell centre every time it is
                     // reallocated.
-                    Game1.enemyEngine.add(22, centre);
+                    Game1.enemyEngine.add(ID.arrowDispenserLeft, centre);
                     description = "ARROW TRAP - LEFT";
                     break;
 
@@ -669,7 +669,7 @@ namespace Ascension
 
                     pos.X = centre.X - source.Width / 2;
                     
-                    Game1.enemyEngine.add(23, centre);
+                    Game1.enemyEngine.add(ID.arrowDispenserRight, centre);
                     description = "ARROW TRAP - RIGHT";
                     break;
 
@@ -683,7 +683,7 @@ namespace Ascension
 
                     pos.X = centre.X - source.Width / 2;
 
-                    Game1.enemyEngine.add(26, centre);
+                    Game1.enemyEngine.add(ID.boulderDispenserLeft, centre);
                     description = "BOULDER TRAP - LEFT";
                     break;
 
@@ -697,7 +697,7 @@ namespace Ascension
 
                     pos.X = centre.X - source.Width / 2;
 
-                    Game1.enemyEngine.add(27, centre);
+                    Game1.enemyEngine.add(ID.boulderDispenserRight, centre);
                     description = "BOULDER TRAP - RIGHT";
                     break;
 
@@ -954,11 +954,11 @@ namespace Ascension
 
             // A platform on either side takes priority over all same-type checks, giving walls a
             // dedicated joining frame.
-            if (left == 3)
+            if (left == ID.foregroundPlatform)
             {
                 source.X = fwFrameWidth * 5;
             }
-            else if (right == 3)
+            else if (right == ID.foregroundPlatform)
             {
                 source.X = fwFrameWidth * 6;
             }
@@ -1082,10 +1082,10 @@ namespace Ascension
         {
             // Walls (2) count as connected neighbours for platforms, so a platform meeting a wall
             // is drawn without an end cap on that side.
-            bool top = topRef == reference || topRef == 2;
-            bool bottom = bottomRef == reference || bottomRef == 2;
-            bool left = leftRef == reference || leftRef == 2;
-            bool right = rightRef == reference || rightRef == 2;
+            bool top = topRef == reference || topRef == ID.foregroundWall;
+            bool bottom = bottomRef == reference || bottomRef == ID.foregroundWall;
+            bool left = leftRef == reference || leftRef == ID.foregroundWall;
+            bool right = rightRef == reference || rightRef == ID.foregroundWall;
 
             source = new Rectangle(0, 0, fpFrameWidth, fpFrameHeight);
 
@@ -1292,7 +1292,7 @@ namespace Ascension
             // Only prison doors respond. Every other block reports false, meaning not finished.
             switch (reference)
             {
-                case 10:
+                case ID.prisonDoor:
                     return updatePrisonDoor(gameTime, action);
             }
             return false;
@@ -1350,19 +1350,19 @@ namespace Ascension
             // drawn. The editor draws them.
             if (reference > 0 && reference < 99)
             {
-                if (reference == 10)
+                if (reference == ID.prisonDoor)
                 {
                     prisonDoor.draw(sb, pos);
                 }
-                else if (reference == 11)
+                else if (reference == ID.torch)
                 {
                     torch.draw(sb, pos);
                 }
-                else if (reference == 12)
+                else if (reference == ID.chandelier)
                 {
                     chandelier.draw(sb, pos);
                 }
-                else if (reference == 23 || reference == 24)
+                else if (reference == ID.arrowWallLeft || reference == ID.arrowWallRight)
                 {
                     sb.Draw(tex, pos, source, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
                 }
@@ -1377,19 +1377,19 @@ namespace Ascension
         {
             if (reference > 0)
             {
-                if (reference == 10)
+                if (reference == ID.prisonDoor)
                 {
                     prisonDoor.draw(sb, pos);
                 }
-                else if (reference == 11)
+                else if (reference == ID.torch)
                 {
                     torch.draw(sb, pos);
                 }
-                else if (reference == 12)
+                else if (reference == ID.chandelier)
                 {
                     chandelier.draw(sb, pos);
                 }
-                else if (reference == 23 || reference == 24)
+                else if (reference == ID.arrowWallLeft || reference == ID.arrowWallRight)
                 {
                     sb.Draw(tex, pos, source, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
                 }
@@ -1403,7 +1403,7 @@ namespace Ascension
         {
             if (reference > 0)
             {
-                if (reference == 10)
+                if (reference == ID.prisonDoor)
                 {
                     // The animation origin, scaled, is subtracted so that the sprite appears
                     // centred on the given HUD point.
@@ -1412,21 +1412,21 @@ namespace Ascension
 
                     prisonDoor.draw(sb, centre, SpriteEffects.None, Color.White, scale);
                 }
-                else if (reference == 11)
+                else if (reference == ID.torch)
                 {
                     centre.X -= torch.getOrigin.X * scale;
                     centre.Y -= torch.getOrigin.Y * scale;
 
                     torch.draw(sb, centre, SpriteEffects.None, Color.White, scale);
                 }
-                else if (reference == 12)
+                else if (reference == ID.chandelier)
                 {
                     centre.X -= chandelier.getOrigin.X * scale;
                     centre.Y -= chandelier.getOrigin.Y * scale;
 
                     chandelier.draw(sb, centre, SpriteEffects.None, Color.White, scale);
                 }
-                else if (reference == 23 || reference == 24)
+                else if (reference == ID.arrowWallLeft || reference == ID.arrowWallRight)
                 {
                     // Static sprites are centred on the HUD point using half the scaled source
                     // size.
@@ -1451,19 +1451,19 @@ namespace Ascension
             // invisible walls.
             if (reference > 0)
             {
-                if (reference == 10)
+                if (reference == ID.prisonDoor)
                 {
                     prisonDoor.draw(sb, pos, SpriteEffects.None, color);
                 }
-                else if (reference == 11)
+                else if (reference == ID.torch)
                 {
                     torch.draw(sb, pos, SpriteEffects.None, color);
                 }
-                else if (reference == 12)
+                else if (reference == ID.chandelier)
                 {
                     chandelier.draw(sb, pos, SpriteEffects.None, color);
                 }
-                else if (reference == 23 || reference == 24)
+                else if (reference == ID.arrowWallLeft || reference == ID.arrowWallRight)
                 {
                     sb.Draw(tex, pos, source, color, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
                 }
@@ -1481,7 +1481,7 @@ namespace Ascension
             // false.
             switch(reference)
             {
-                case 13:
+                case ID.spikeUp:
                     //spikes upwards
                     if (collsionDepth.Y < 0 && player.getVelocity.Y > 0)
                     {
@@ -1493,7 +1493,7 @@ namespace Ascension
                     }
                     return false;
 
-                case 14:
+                case ID.spikeDown:
                     //spikes downwards
                     if (collsionDepth.Y > 0 && player.getVelocity.Y < 0)
                     {
@@ -1503,7 +1503,7 @@ namespace Ascension
                     }
                     return false;
 
-                case 15:
+                case ID.spikeLeft:
                     //spikes left
                     if (collsionDepth.X < 0 && player.getVelocity.X > 0)
                     {
@@ -1522,7 +1522,7 @@ namespace Ascension
                     }
                     return false;
 
-                case 16:
+                case ID.spikeRight:
                     //spikes right
                     if (collsionDepth.X > 0 && player.getVelocity.X < 0)
                     {
