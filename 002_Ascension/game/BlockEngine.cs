@@ -241,7 +241,7 @@ namespace Ascension
                     {
                         // A saw guide run just above a row of platform.
                         int x = 2 + random.Next(0, width - 7), row = 2 * random.Next(0, height / 2);
-                        if (map[x, row] == 0 && map[x + 1, row] == 0 && map[x + 2, row] == 0 && map[x + 3, row] == 0)
+                        if (map[x, row] == ID.empty && map[x + 1, row] == ID.empty && map[x + 2, row] == ID.empty && map[x + 3, row] == ID.empty)
                         {
                             map[x, row] = ID.horizontalSliderLeft;
                             map[x + 1, row] = map[x + 2, row] = ID.horizontalSliderMiddle;

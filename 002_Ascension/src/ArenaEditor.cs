@@ -856,7 +856,7 @@ namespace Ascension
                                 // indexed [x, y]. Both must be updated together.
                                 arenas[arenaSlotSelectionTitle.getSelection].data[currentBlockY, currentBlockX] = placeableBlocks[currentBlockIndex];
                                 // Each cell is 128 pixels, so cell (3, 2) sits at (384, 256).
-                                Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY].reallocateForeground( placeableBlocks[currentBlockIndex], new Vector2( currentBlockX * 128, currentBlockY * 128 ) );
+                                Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY].reallocateForeground( placeableBlocks[currentBlockIndex], new Vector2( currentBlockX * ID.blockWidthHeight, currentBlockY * ID.blockWidthHeight ) );
                                 // Recalculates textures for the changed cell. Neighbouring tiles
                                 // may join to it.
                                 Game1.blockEngine.updateTextures( currentBlockX, currentBlockY );
@@ -874,12 +874,12 @@ namespace Ascension
                                     GameSoundEffects.parry[1].Play();
                                 }
                             }
-                            else if ( Game1.controllingPlayers.buttonHeld( i, Buttons.B ) && Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY].reference != 0 ) // destroy a block
+                            else if ( Game1.controllingPlayers.buttonHeld( i, Buttons.B ) && Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY].reference != ID.empty ) // destroy a block
                             {
-                                arenas[arenaSlotSelectionTitle.getSelection].data[currentBlockY, currentBlockX] = 0;
+                                arenas[arenaSlotSelectionTitle.getSelection].data[currentBlockY, currentBlockX] = ID.empty;
                                 // The ghost block's position is the cursor cell, so this is the
                                 // same cell position used when placing.
-                                Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY].reallocateForeground( 0, currentBlock.pos );
+                                Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY].reallocateForeground( ID.empty, currentBlock.pos );
                                 Game1.blockEngine.updateTextures( currentBlockX, currentBlockY );
                                 // play sound
                                 if ( GameSoundEffects.explodeBlob1.State == SoundState.Stopped )
@@ -929,7 +929,7 @@ namespace Ascension
         /// </summary>
         private void updateCurrentBlock()
         {
-            currentBlock.reallocateForeground( placeableBlocks[currentBlockIndex], new Vector2( currentBlockX * 128, currentBlockY * 128 ) );
+            currentBlock.reallocateForeground( placeableBlocks[currentBlockIndex], new Vector2( currentBlockX * ID.blockWidthHeight, currentBlockY * ID.blockWidthHeight ) );
             int upLeft = ( currentBlockX > 0 && currentBlockY > 0 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX - 1, currentBlockY - 1].reference : 0;
             int up = ( currentBlockY > 0 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX, currentBlockY - 1].reference : 0;
             int upRight = ( currentBlockX < Game1.blockEngine.getXDimension - 1 && currentBlockY > 0 ) ? Game1.blockEngine.foregroundBlocks[currentBlockX + 1, currentBlockY - 1].reference : 0;
@@ -945,7 +945,7 @@ namespace Ascension
         /// </summary>
         private void checkForDuplicateBlocks()
         {
-            if ( currentBlock.reference == 10 || currentBlock.reference == 101 || currentBlock.reference == 102 || currentBlock.reference == 103 || currentBlock.reference == 104 )
+            if ( currentBlock.reference == ID.prisonDoor || currentBlock.reference == ID.player1Spawn || currentBlock.reference == ID.player2Spawn || currentBlock.reference == ID.player3Spawn || currentBlock.reference == ID.player4Spawn )
             {
                 for ( int i = 0; i < Game1.blockEngine.getXDimension; i++ )
                 {
@@ -955,8 +955,8 @@ namespace Ascension
                         {
                             if ( Game1.blockEngine.foregroundBlocks[i, j].reference == currentBlock.reference )
                             {
-                                arenas[arenaSlotSelectionTitle.getSelection].data[j, i] = 0;
-                                Game1.blockEngine.foregroundBlocks[i, j].reallocateForeground( 0, Game1.blockEngine.foregroundBlocks[i, j].pos );
+                                arenas[arenaSlotSelectionTitle.getSelection].data[j, i] = ID.empty;
+                                Game1.blockEngine.foregroundBlocks[i, j].reallocateForeground( ID.empty, Game1.blockEngine.foregroundBlocks[i, j].pos );
                                 Game1.blockEngine.updateTextures( i, j );
                             }
                         }
@@ -991,8 +991,8 @@ namespace Ascension
         {
             // Centres the cursor sprite on the cell. With cell x = 3 and a 64-pixel sprite, X =
             // 3.5 * 128 - 32 = 416.
-            cursorPos.X = ( currentBlockX + 0.5f ) * 128 - cursorOrigin.X;
-            cursorPos.Y = ( currentBlockY + 0.5f ) * 128 - cursorOrigin.Y;
+            cursorPos.X = ( currentBlockX + 0.5f ) * ID.blockWidthHeight - cursorOrigin.X;
+            cursorPos.Y = ( currentBlockY + 0.5f ) * ID.blockWidthHeight - cursorOrigin.Y;
         }
         private void updateCurrentBlockDescription()
         {

@@ -161,7 +161,7 @@ namespace Ascension
         {
             // Keeps the current angle so the replacement icon explodes in place instead of sliding
             // from a new offset.
-            this.reallocate(1, this.rotationModActual);
+            this.reallocate(ID.skull, this.rotationModActual);
             this.explode.reset();
             this.state = 4;
         }
