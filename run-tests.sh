@@ -9,7 +9,7 @@ for project in $projects; do
 done
 # net48 tests: dotnet test cannot run them on Linux; xunit's console runner under Mono can.
 mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  001_part/ConnectionHelperTests/bin/Debug/net48/ConnectionHelperTests.dll -noshadow
-for project in $(echo "$projects" | grep Tests | grep -v '^./001_part/' || true); do
+  ConnectionHelper/ConnectionHelperTests/bin/Debug/net48/ConnectionHelperTests.dll -noshadow
+for project in $(echo "$projects" | grep Tests | grep -v '^./ConnectionHelper/' || true); do
   xvfb-run -a -s "-screen 0 1280x720x24" dotnet test "$project" --no-build
 done
