@@ -290,11 +290,16 @@ namespace EngineTests
         {
             Engine engine = newGame();
             Snake_Cont snake = snakeFight(engine);
-            // The head heads N between the holes at 1032 and 1112; the hit to 7 starts the retreat.
-            Segment head = new Segment(engine, snake, new Vector2f(1096, 40), true, 0);
+            // The head comes out of its hole three seconds after the peek.
+            snake.peek();
+            field(snake, "ai").SetValue(snake, (byte)1);
+            Thread.Sleep(3000);
+            call(engine, "loop");
+            // It heads N between the holes at 1032 and 1112; the hit to 7 starts the retreat.
+            Segment head = snake._snake[0];
+            head._sprite.Position = new Vector2f(1096, 40);
             snake._snake = new List<Segment> { head };
             field(snake, "_hp").SetValue(snake, (byte)8);
-            Thread.Sleep(1000);
             snake.hit();
             for (int frame = 0; frame < 200; frame++)
             {
@@ -302,6 +307,7 @@ namespace EngineTests
             }
             Assert.Equal(1112f, head._sprite.Position.X);
             Assert.Equal((byte)0, field(snake, "ai").GetValue(snake));
+            Assert.DoesNotContain(head, engine._manager.getLevel()._horde);
         }
 
         [Fact]

@@ -100,8 +100,6 @@ namespace Ascension.enemy.Boss0 {
                         Segment temp = new Segment(_engine, this, _peek._sprite.Position, true, 0);
                         _snake.Add(temp);
                         _engine._manager.getLevel()._horde.Add(temp);
-                        // The head ends up in the horde twice, being both temp and _snake[0].
-                        _engine._manager.getLevel()._horde.Add(_snake[0]);
                         _bossClock.Restart();
                         position = 1;
                         ai = 2;
